@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Minigame9Piece
+{	
+	public int        ID;
+	public GameObject gameObject;
+	public GameObject gameObjectMO;
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class ObjectHop : MonoBehaviour
+{
+    public ObjectHop()
+    {
+
+    }
+
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+    }
+}
