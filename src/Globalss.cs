@@ -1163,6 +1163,15 @@ public class Globals
 	}
 	
 	/// <summary>
+	/// Wraps the value around to stay within min and max.
+	/// </summary>
+	public static int KeepWithin( int value, int min, int max )
+	{
+		int range = max - min + 1;
+		return ( ( value - min ) % range + range ) % range + min;
+	}
+	
+	/// <summary>
 	/// Puzzle parsing code
 	/// </summary>
 	/// <returns>

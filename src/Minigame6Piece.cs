@@ -31,7 +31,7 @@ public class Minigame6Piece
 	public GameObject gameObjectOn;
 	public GameObject gameObjectOnMO;
 	
-	public AnimateRotation animateRotation;
+	public EZAnimation animateRotation	= null;
 	
 	public const float WIDTH = 73f;
 	public const float HEIGHT = 73f;
@@ -42,286 +42,325 @@ public class Minigame6Piece
 	{
 	}
 	
-	public bool[] GetOpenPaths()
-	{
-		bool[] openPaths = new bool[4];
-		
-		switch (PieceID)
-		{
-		case 1:
-			openPaths[0] = true;
-			openPaths[1] = true;
-			openPaths[2] = true;
-			openPaths[3] = true;
-			break;
-		case 2:
-			openPaths[0] = false;
-			openPaths[1] = false;
-			openPaths[2] = false;
-			openPaths[3] = false;
-			break;
-		case 3:
-			openPaths[0] = false;
-			openPaths[1] = false;
-			openPaths[2] = false;
-			openPaths[3] = false;
-			break;
-		case 4:
-			switch (Rotation)
-			{
-			case 0:
-				openPaths[0] = true;
-				openPaths[1] = true;
-				openPaths[2] = false;
-				openPaths[3] = false;
-				break;
-			case 90:
-				openPaths[0] = false;
-				openPaths[1] = true;
-				openPaths[2] = true;
-				openPaths[3] = false;
-				break;
-			case 180:
-				openPaths[0] = false;
-				openPaths[1] = false;
-				openPaths[2] = true;
-				openPaths[3] = true;
-				break;
-			case 270:
-				openPaths[0] = true;
-				openPaths[1] = false;
-				openPaths[2] = false;
-				openPaths[3] = true;
-				break;
-			}
-			break;
-		case 5:
-			switch (Rotation)
-			{
-			case 0:
-				openPaths[0] = true;
-				openPaths[1] = false;
-				openPaths[2] = true;
-				openPaths[3] = false;
-				break;
-			case 90:
-				openPaths[0] = false;
-				openPaths[1] = true;
-				openPaths[2] = false;
-				openPaths[3] = true;
-				break;
-			case 180:
-				openPaths[0] = true;
-				openPaths[1] = false;
-				openPaths[2] = true;
-				openPaths[3] = false;
-				break;
-			case 270:
-				openPaths[0] = false;
-				openPaths[1] = true;
-				openPaths[2] = false;
-				openPaths[3] = true;
-				break;
-			}
-			break;
-		case 6:
-			switch (Rotation)
-			{
-			case 0:
-				openPaths[0] = false;
-				openPaths[1] = false;
-				openPaths[2] = true;
-				openPaths[3] = true;
-				break;
-			case 90:
-				openPaths[0] = true;
-				openPaths[1] = false;
-				openPaths[2] = false;
-				openPaths[3] = true;
-				break;
-			case 180:
-				openPaths[0] = true;
-				openPaths[1] = true;
-				openPaths[2] = false;
-				openPaths[3] = false;
-				break;
-			case 270:
-				openPaths[0] = false;
-				openPaths[1] = true;
-				openPaths[2] = true;
-				openPaths[3] = false;
-				break;
-			}
-			break;
-		case 7:
-			switch (Rotation)
-			{
-			case 0:
-				openPaths[0] = true;
-				openPaths[1] = true;
-				openPaths[2] = true;
-				openPaths[3] = true;
-				break;
-			case 90:
-				openPaths[0] = true;
-				openPaths[1] = true;
-				openPaths[2] = true;
-				openPaths[3] = true;
-				break;
-			case 180:
-				openPaths[0] = true;
-				openPaths[1] = true;
-				openPaths[2] = true;
-				openPaths[3] = true;
-				break;
-			case 270:
-				openPaths[0] = true;
-				openPaths[1] = true;
-				openPaths[2] = true;
-				openPaths[3] = true;
-				break;
-			}
-			break;
-		case 8:
-			switch (Rotation)
-			{
-			case 0:
-				openPaths[0] = false;
-				openPaths[1] = true;
-				openPaths[2] = true;
-				openPaths[3] = true;
-				break;
-			case 90:
-				openPaths[0] = true;
-				openPaths[1] = false;
-				openPaths[2] = true;
-				openPaths[3] = true;
-				break;
-			case 180:
-				openPaths[0] = true;
-				openPaths[1] = true;
-				openPaths[2] = false;
-				openPaths[3] = true;
-				break;
-			case 270:
-				openPaths[0] = true;
-				openPaths[1] = true;
-				openPaths[2] = true;
-				openPaths[3] = false;
-				break;
-			}
-			break;
-		}
-		
-		return openPaths;
-	}
-	
-	public bool CheckCanLightUp(int direction, Minigame6Piece checkPiece)
-	{
-		if (checkPiece == null)
-			return false;
-		
-		bool[] openPaths = GetOpenPaths();
-		bool[] checkPieceOpenPaths = checkPiece.GetOpenPaths();
-		
-		if (direction == 0)
-		{
-			if (openPaths[0] == true && checkPieceOpenPaths[2] == true)
-				return true;
-		}
-		else if (direction == 1)
-		{
-			if (openPaths[1] == true && checkPieceOpenPaths[3] == true)
-				return true;
-		}
-		else if (direction == 2)
-		{
-			if (openPaths[2] == true && checkPieceOpenPaths[0] == true)
-				return true;
-		}
-		else if (direction == 3)
-		{
-			if (openPaths[3] == true && checkPieceOpenPaths[1] == true)
-				return true;
-		}
-		
-		return false;
-	}
-	
 	public void SetRandomRotation()
 	{
-		int rndNumber = UnityEngine.Random.Range(0,3);
-		switch (rndNumber)
-		{
-		case 0:
-			Rotation = 90;
-			break;
-		case 1:
-			Rotation = 180;
-			break;
-		case 2:
-			Rotation = 270;
-			break;
-		}
+		Rotation = UnityEngine.Random.Range(0, 4) * 90;
+
+		Rotation = Globals.KeepWithin(Rotation, 0, 359);
 	}
-	
+
 	public void NextRotation()
 	{
-		switch (Rotation)
+		GameObject newRotObject = gameObject;
+		Vector3 startRotation = new Vector3(0, 0, Rotation);
+
+		animateRotation = null;
+
+		if(PieceOn == true)
 		{
-			case 0:
-				Rotation = 90;
-				break;
-			case 90:
-				Rotation = 180;
-				break;
-			case 180:
-				Rotation = 270;
-				break;
-			case 270:
-				Rotation = 0;
-				break;
+			newRotObject = gameObjectOn;
 		}
-		
-		animateRotation = AnimateRotation.Do(gameObject, EZAnimation.ANIM_MODE.To, new Vector3(0,0,-90), EZAnimation.linear, 0.25f);
-		AnimateRotation.Do(gameObjectOn, EZAnimation.ANIM_MODE.To, new Vector3(0,0,-90), EZAnimation.linear, 0.25f);
+
+		if(gameObjectMO.active == true)
+		{
+			newRotObject = gameObjectMO;
+		}
+		else if(gameObjectOnMO.active == true)
+		{
+			newRotObject = gameObjectOnMO;
+		}
+
+		animateRotation = EZAnimator.instance.Animate(newRotObject.transform);
+		animateRotation.position(newRotObject.transform.position);
+		animateRotation.rotation(startRotation);
+		animateRotation.rotationTo(startRotation + new Vector3(0, 0, 90), 0.25f);
+
+		Rotation += 90;
+		Rotation = Globals.KeepWithin(Rotation, 0, 359);
+
+		if(PieceID == 2 || PieceID == 3)
+		{
+			Rotation = 0;
+
+			animateRotation = null;
+		}
 	}
 	
 	public void SetRotationOnObjects()
 	{
-		Vector3 rotation = new Vector3(0, 0, -Rotation);
-		
-		if (gameObject != null)
-			gameObject.transform.eulerAngles = rotation;
-		
-		if (gameObjectMO != null)
-			gameObjectMO.transform.eulerAngles = rotation;
-		
-		if (gameObjectOn != null)
-			gameObjectOn.transform.eulerAngles = rotation;
-		
-		if (gameObjectOnMO != null)
-			gameObjectOnMO.transform.eulerAngles = rotation;
+		if(gameObject != null)
+		{
+			gameObject.transform.rotation = Quaternion.Euler(0, 0, Rotation);
+		}
+
+		if(gameObjectMO != null)
+		{
+			gameObjectMO.transform.rotation = Quaternion.Euler(0, 0, Rotation);
+		}
+
+		if(gameObjectOn != null)
+		{
+			gameObjectOn.transform.rotation = Quaternion.Euler(0, 0, Rotation);
+		}
+
+		if(gameObjectOnMO != null)
+		{
+			gameObjectOnMO.transform.rotation = Quaternion.Euler(0, 0, Rotation);
+		}
 	}
-	
+
 	#region Misc
 	
 	public bool IsMouseOver()
 	{
-		Rect theRect = new Rect((X - WIDTH / 2 + Globals.GetResolutionOffset()) * Globals.SCALE_DOWN,
-			(Y - HEIGHT / 2) * Globals.SCALE_DOWN,
-			WIDTH * Globals.SCALE_DOWN,
-			HEIGHT * Globals.SCALE_DOWN);
-		
-		Rect theRectOrientated = Globals.GetOrientationRect(theRect);
-		
-		Vector3 mousePos = new Vector3(Input.mousePosition.x, Input.mousePosition.y);
-		
-		if (theRectOrientated.Contains(mousePos))
+		GameObject currentGameObject = gameObject;
+
+		if(PieceOn == true)
+		{
+			currentGameObject = gameObjectOn;
+		}
+
+		if(Admin.IsMouseOver(currentGameObject) == true)
+		{
 			return true;
-		else
-			return false;
+		}
+
+		return false;
 	}
 	
 	#endregion
+
+	public bool CheckCanLightUp(int direction, Minigame6Piece foundPiece)
+	{
+		if(foundPiece != null)
+		{
+			if(direction == 0 && PieceID != 3)
+			{
+				bool[] pathIsOpen = GetOpenPaths();
+				bool[] foundPieceIsOpen = foundPiece.GetOpenPaths();
+
+				if(pathIsOpen[0] == true && foundPieceIsOpen[2] == true)
+				{
+					return true;
+				}
+
+			}
+			else if(direction == 2 && PieceID != 3)
+			{
+				bool[] pathIsOpen = GetOpenPaths();
+				bool[] foundPieceIsOpen = foundPiece.GetOpenPaths();
+
+				if(pathIsOpen[2] == true && foundPieceIsOpen[0] == true)
+				{
+					return true;
+				}
+			}
+			else if(direction == 3 && PieceID != 3)
+			{
+				bool[] pathIsOpen = GetOpenPaths();
+				bool[] foundPieceIsOpen = foundPiece.GetOpenPaths();
+
+				if(pathIsOpen[3] == true && foundPieceIsOpen[1] == true)
+				{
+					return true;
+				}
+			}
+			else if(direction == 1 && PieceID != 3)
+			{
+				bool[] pathIsOpen = GetOpenPaths();
+				bool[] foundPieceIsOpen = foundPiece.GetOpenPaths();
+
+				if(pathIsOpen[1] == true && foundPieceIsOpen[3] == true)
+				{
+					return true;
+				}
+			}
+		}
+
+		return false;
+	}
+
+	public bool[] GetOpenPaths()
+	{
+		bool[] pathOpen = new bool[4];
+		int rotation = Rotation;
+		int pieceID = PieceID;
+
+		if(PieceOn == true)
+		{
+			rotation = (Rotation - 90);
+
+			rotation = Globals.KeepWithin(rotation, 0, 359);
+		}
+
+		//		0
+		//	3		1
+		//		2
+		if(pieceID == 1)
+		{
+			switch(rotation)
+			{	
+			case 90:
+				pathOpen[3] = true;
+				pathOpen[0] = true;
+				break;
+
+			case 180:
+				pathOpen[0] = true;
+				pathOpen[1] = true;
+				break;
+
+			case 270:
+				pathOpen[1] = true;
+				pathOpen[2] = true;
+				break;
+
+			default:
+				pathOpen[2] = true;
+				pathOpen[3] = true;
+				break;
+			}
+		}
+		else if(pieceID == 2)
+		{
+			switch(rotation)
+			{	
+				case 90:
+					pathOpen[3] = true;
+					break;
+					
+				case 180:
+					pathOpen[0] = true;
+					break;
+					
+				case 270:
+					pathOpen[1] = true;
+					break;
+					
+				default:
+					pathOpen[2] = true;
+					break;
+			}
+		}
+		else if(pieceID == 3)
+		{
+			switch(rotation)
+			{	
+			case 90:
+				pathOpen[3] = true;
+				break;
+				
+			case 180:
+				pathOpen[0] = true;
+				break;
+				
+			case 270:
+				pathOpen[1] = true;
+				break;
+				
+			default:
+				pathOpen[2] = true;
+				break;
+			}
+		}
+		else if(pieceID == 4)
+		{
+			pathOpen[0] = true;
+			
+			switch(rotation)
+			{	
+				case 90:
+					pathOpen[3] = true;
+					break;
+					
+				case 180:
+					pathOpen[2] = true;
+					break;
+					
+				case 270:
+					pathOpen[1] = true;
+					break;
+			}
+		}
+		else if(pieceID == 5)
+		{
+			pathOpen[0] = true;
+
+			switch(rotation)
+			{	
+				case 90:
+					pathOpen[1] = true;
+					break;
+				
+				case 180:
+					pathOpen[3] = true;
+					break;
+				
+				case 270:
+					pathOpen[2] = true;
+					break;
+			}
+		}
+		else if(pieceID == 6)
+		{
+			switch(rotation)
+			{	
+				case 90:
+				case 270:
+					pathOpen[1] = true;
+					pathOpen[3] = true;
+					break;
+					
+				default:
+					pathOpen[0] = true;
+					pathOpen[2] = true;
+
+
+					break;
+			}
+		}
+		else if(pieceID == 7)
+		{
+			switch(rotation)
+			{	
+				case 90:
+					pathOpen[1] = true;
+					break;
+					
+				case 180:
+					pathOpen[3] = true;
+					break;
+					
+				case 270:
+					pathOpen[2] = true;
+					break;
+					
+				default:
+					pathOpen[0] = true;
+					break;
+			}
+		}
+		else if(pieceID == 8)
+		{
+			pathOpen[1] = true;
+			
+			switch(rotation)
+			{	
+				case 90:
+					pathOpen[3] = true;
+					break;
+					
+				case 180:
+					pathOpen[2] = true;
+					break;
+					
+				case 270:
+					pathOpen[0] = true;
+					break;
+					
+			}
+		}
+
+		return pathOpen;
+	}
 }

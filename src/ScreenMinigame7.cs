@@ -385,7 +385,7 @@ public class ScreenMinigame7 : MonoBehaviour
 						{
 							shownResetMessageBox = true;
 							
-							Admin.ShowDialog("m07-reset");
+							Admin.ShowDialog("m07-reset", false, false, string.Empty, 0f);
 						}
 					}
 				}
@@ -405,7 +405,7 @@ public class ScreenMinigame7 : MonoBehaviour
 				
 				Admin.CurrentGameDialog = null;
 				EZAnimator.instance.EndAll();
-				Admin.NextStoryScreen();
+				Admin.NextStoryScreen(false);
 				
 				if (Application.isLoadingLevel == false)
 				{
@@ -546,7 +546,7 @@ public class ScreenMinigame7 : MonoBehaviour
 		
 		// Initial Dialog
 		
-		Admin.ShowDialog("m07-s");
+		Admin.ShowDialog("m07-s", false, false, string.Empty, 0f);
 	}
 	
 	private void AddBigGlass(int theID, float theCorrectVolume)
@@ -729,7 +729,7 @@ public class ScreenMinigame7 : MonoBehaviour
 		if (Admin.CurrentGameDialog != null)
 			return;
 		
-		Admin.ShowDialog("m07-h");
+		Admin.ShowDialog("m07-h", false, false, string.Empty, 0f);
 	}
 	
 	#endregion

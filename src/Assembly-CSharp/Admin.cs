@@ -226,7 +226,7 @@ public class Admin
         
         switch (Globals.GAME_BUILD)
         {
-            case Globals.GAME_BUILD_TYPE.SYGAME:
+            case Globals.GAME_BUILD_TYPE.BUILD_NORVITIA:
                 if (!Globals.IsRegistered())
                 {
                     if (!Config.HasExpired)
@@ -788,7 +788,7 @@ public class Admin
 
     public static void ShowCurrentScene()
     {
-        if (CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
+        if (CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
             ((HoScene)(CurrentScene)).ShowScene(GetStoryHiddenObjectScene(CurrentHoScene));
         else
             CurrentScene.Show();
@@ -907,7 +907,7 @@ public class Admin
     public static void StartJustFadeIn()
     {
         HasSetNextScene = true;
-        if (CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
+        if (CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
             FadeType = Globals.FADE_TYPE.HOSCENE;
         else
             FadeType = Globals.FADE_TYPE.SCENE;
@@ -952,7 +952,7 @@ public class Admin
         if (IsArcadeMode)
             return;
 
-        if (CurrentScene != null && CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
+        if (CurrentScene != null && CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
         {
             HoScene curHoScene = ((HoScene)CurrentScene);
             if (curHoScene != null)
@@ -1015,7 +1015,7 @@ public class Admin
     {
         foreach (Scene curScene in OpenScenes)
         {
-            if (curScene.name == sceneName && curScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
+            if (curScene.name == sceneName && curScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
                 return (HoScene)curScene;
         }
         return null;
@@ -1113,7 +1113,7 @@ public class Admin
         EZAnimator.instance.EndAll();
 
         // Reset HoScene rotation if on one
-        if (HintStored && CurrentScene != null && CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
+        if (HintStored && CurrentScene != null && CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
         {
             HoScene curHoScene = ((HoScene)CurrentScene);
             iTween.Stop(curHoScene.goHintMask);
@@ -1170,6 +1170,16 @@ public class Admin
         SoundCore.StopMusic(true, 0.75f);
     }
 
+    public static bool IsMouseOver(GameObject gameObject)
+    {
+        Vector3 pos = Camera.main.WorldToScreenPoint(gameObject.transform.position);
+
+        Rect boundingBox = new Rect(pos.x - Minigame6Piece.WIDTH / 2 * Globals.SCALE_DOWN, pos.y - Minigame6Piece.HEIGHT / 2 * Globals.SCALE_DOWN,
+            Minigame6Piece.WIDTH * Globals.SCALE_DOWN, Minigame6Piece.HEIGHT * Globals.SCALE_DOWN);
+
+        return boundingBox.Contains(new Vector3(Input.mousePosition.x, Input.mousePosition.y));
+    }
+
 
     #endregion
 
@@ -1193,7 +1203,7 @@ public class Admin
     {
         foreach (Scene curScene in OpenScenes)
         {
-            if (curScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
+            if (curScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
             {
                 HoScene curHoScene = (HoScene)curScene;
                 curHoScene.UnloadGraphics();
@@ -1464,7 +1474,7 @@ public class Admin
 			Scene.SCENE_TYPE type = (Scene.SCENE_TYPE)(int.Parse(sr.ReadLine()));
 			switch (type)
 			{
-				case Scene.SCENE_TYPE.HIDDEN_OBJECT:					
+				case Scene.SCENE_TYPE.HIDDENOBJECT:					
 					HoScene curHoScene = new HoScene();
 
                     if (onlyLoadScenes)
@@ -1528,7 +1538,7 @@ public class Admin
 				curHoScene.Open = true;
 		}
 
-        if (CurrentScene != null && CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
+        if (CurrentScene != null && CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
         {
             SetHoScene(CurrentHoScene);
         }

@@ -166,7 +166,7 @@ using UnityEngine;
 				newGameObject.name = newGameObject.name.Replace( "(Clone)", string.Empty );
 						
 				Globals.CreateMouseCursor( 8 );
-				Globals.StartBlackBehindFade( "BlackFadeObjectStart", false, false, -8.5f, 0.0f, 1.0f, 8 );
+				Globals.StartBlackBehindFade( "BlackFadeObjectStart", false, false, -8.5f, 0.0f, 1.0f, 8, 1f, 0f );
 				
 				Admin.SoundCore.StopEverything();
 				
@@ -301,7 +301,7 @@ using UnityEngine;
 					
 					piece.X = cell.X;
 					piece.Y = cell.Y;
-					piece.gameObject.transform.position = Globals.GetScreenToWorldPoint( Globals.GetOrientationX( piece.X ), Globals.GetOrientationY( piece.Y ), 4, 0, 0.78f );
+					piece.gameObject.transform.position = Globals.GetScreenToWorldPoint( Globals.GetOrientationX( piece.X ), Globals.GetOrientationY( piece.Y ), 4, 0, 0.78f, true, true );
 				}
 			}
 			
@@ -375,7 +375,7 @@ using UnityEngine;
 								draggingPiece.X = cell.X;
 								draggingPiece.Y = cell.Y;
 							
-								draggingPiece.gameObject.transform.position = Globals.GetScreenToWorldPoint( Globals.GetOrientationX( draggingPiece.X ), Globals.GetOrientationY( draggingPiece.Y ), 4, 0, 0.78f );
+								draggingPiece.gameObject.transform.position = Globals.GetScreenToWorldPoint( Globals.GetOrientationX( draggingPiece.X ), Globals.GetOrientationY( draggingPiece.Y ), 4, 0, 0.78f, true, true );
 							
 								Admin.SoundCore.PlaySound( Admin.SoundCore.SoundPieceLand );
 		
@@ -395,7 +395,7 @@ using UnityEngine;
 						Vector3 pos = Globals.GetWorldPos( FingerGestures.GetFinger( 0 ).Position );
 						draggingPiece.gameObject.transform.position = new Vector3( pos.x, pos.y, 3 );						
 				 	
-						Vector3 answer = Globals.GetScreenToWorldPoint( Globals.GetOrientationX( draggingPiece.StartX ), Globals.GetOrientationY( draggingPiece.StartY ), 3, 0, 0.78f );						
+						Vector3 answer = Globals.GetScreenToWorldPoint( Globals.GetOrientationX( draggingPiece.StartX ), Globals.GetOrientationY( draggingPiece.StartY ), 3, 0, 0.78f, true, true );						
 
 						flyAnimation = AnimatePosition.Do( draggingPiece.gameObject, EZAnimation.ANIM_MODE.By, draggingPiece.gameObject.transform.position, answer, EZAnimation.sinusInOut, FLY_LENGTH );					
 
@@ -480,7 +480,7 @@ using UnityEngine;
 					UIPanelManager parentScript = (UIPanelManager)GameObject.Find( "UIPanelManager" ).GetComponent( "UIPanelManager" );		
 					parentScript.BringIn( "PanelVictory" );
 							
-					Globals.StartBlackBehindFade( "BlackFadeObject", true, true, 2.5f, 0, 0.6f, 0 );
+					Globals.StartBlackBehindFade( "BlackFadeObject", true, true, 2.5f, 0, 0.6f, 0, 1f, 0f );
 					
 					
 					victoryTimer = new Timer( 3.0f );
@@ -497,7 +497,7 @@ using UnityEngine;
 					FadeToExit = new Timer( 1.0f );
 					FadeToExit.Start();
 					
-					Globals.StartBlackBehindFade( "BlackFadeObjectStart", true, false, -8.5f, 0.0f, 1.0f, 8 );
+					Globals.StartBlackBehindFade( "BlackFadeObjectStart", true, false, -8.5f, 0.0f, 1.0f, 8, 1f, 0f );
 					Admin.SoundCore.StopMusic( true, 0.75f );
 					Admin.SoundCore.StopEnvironment( true, 0.75f );
 					Admin.SoundCore.StopSweetener( true, 0.75f );
@@ -513,7 +513,7 @@ using UnityEngine;
 				{
 					UIPanelManager parentScript = (UIPanelManager)GameObject.Find( "UIPanelManager" ).GetComponent( "UIPanelManager" );
 					parentScript.Dismiss( UIPanelManager.MENU_DIRECTION.Forwards );
-					Globals.StartBlackBehindFade( "BlackFadeObject", true, true, 2.5f, 0.6f, 0, 0 );
+					Globals.StartBlackBehindFade( "BlackFadeObject", true, true, 2.5f, 0.6f, 0, 0, 1f, 0f );
 					victoryTimer = null;
 				}
 			
@@ -768,14 +768,14 @@ using UnityEngine;
 								break;
 						}
 			
-						piece.gameObject.transform.position = Globals.GetScreenToWorldPoint( piece.X, piece.Y, 4, 0, 0.78f );
+						piece.gameObject.transform.position = Globals.GetScreenToWorldPoint( piece.X, piece.Y, 4, 0, 0.78f, true, true );
 				
 						//create image if locked
 						if( piece.IsLocked == true )
 						{
 							//create prefab
 							GameObject gameObject = (GameObject)GameObject.Instantiate( PrefabLockedCell );
-							gameObject.transform.position = Globals.GetScreenToWorldPoint( piece.X, piece.Y, 4.5f, 0, 0.78f );
+							gameObject.transform.position = Globals.GetScreenToWorldPoint( piece.X, piece.Y, 4.5f, 0, 0.78f, true, true );
 							gameObject.transform.parent = piece.gameObject.transform;
 						}
 						
@@ -908,7 +908,7 @@ using UnityEngine;
 			   		    
 			parentScript.BringIn( "PanelGameMenu" );
 			
-			Globals.StartBlackBehindFade( "BlackFadeObject", true, true, 2.5f, 0, 0.6f, 0 );
+			Globals.StartBlackBehindFade( "BlackFadeObject", true, true, 2.5f, 0, 0.6f, 0, 1f, 0f );
 			
 			Admin.IsShowingMenu = true;
 			

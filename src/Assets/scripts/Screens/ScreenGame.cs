@@ -7,7 +7,7 @@ public class ScreenGame : MonoBehaviour {
   
   private void OnApplicationQuit() {
     Admin.StoreHintValues();
-    Globals.Save();
+    Globals.Save(false);
     Globals.OnApplicationQuitCheck();
   }
 
@@ -63,7 +63,7 @@ public class ScreenGame : MonoBehaviour {
 
     bool reloadPlayer = false;
 		foreach (Scene scene in Admin.OpenScenes) {
-			if (scene.sceneType == Scene.SCENE_TYPE.ho) {
+			if (scene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT) {
 				HoScene hoScene = (HoScene)scene;
 	      if (!hoScene.loadedScene) {
 	        hoScene.LoadScene("scenes/" + hoScene.name, hoScene.sceneWasLoaded);
@@ -81,7 +81,7 @@ public class ScreenGame : MonoBehaviour {
 			}
 		}
 		if (reloadPlayer) {
-			UserProfileManager.CurrentPlayer.Load();
+			UserProfileManager.CurrentPlayer.Load(true, true);
 		}
 
 		foreach (Scene scene in Admin.OpenScenes) {
@@ -103,7 +103,7 @@ public class ScreenGame : MonoBehaviour {
     Globals.CreateMouseCursor(8);
 
     if (Admin.LoadCurrentGameDialog != string.Empty) {
-      Admin.ShowDialog(Admin.LoadCurrentGameDialog, true, true);
+      Admin.ShowDialog(Admin.LoadCurrentGameDialog, true, true, string.Empty, 0f);
       Invoke("UpdateMessageBoxLayers", 0.5f);
       Admin.LoadCurrentGameDialog = string.Empty;
     }
@@ -113,7 +113,7 @@ public class ScreenGame : MonoBehaviour {
       Admin.LoadCurrentGameChat = string.Empty;
     }
 
-    if (Admin.CurrentScene != null && Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.ho) {
+    if (Admin.CurrentScene != null && Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT) {
 			HoScene hoScene = (HoScene)Admin.CurrentScene;
 			hoScene.SilentCheckCompletedScene();
       if (hoScene.hoSceneObject.SceneType == HoSceneObject.SCENE_TYPE.riddle) {
@@ -168,7 +168,7 @@ public class ScreenGame : MonoBehaviour {
   	if (isGameInFocus && !hintWaitingForReload) {
 	  	isGameInFocus = false;
 	  	Admin.StoreHintValues();
-  		Globals.Save();
+  		Globals.Save(false);
   	}
   }
   private void GotFocus() {

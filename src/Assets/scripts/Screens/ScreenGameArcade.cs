@@ -150,7 +150,7 @@ public class ScreenGameArcade : MonoBehaviour {
         FadeToExit = null;
         EZAnimator.instance.EndAll();
         Admin.FinishedArcadeScreen();
-        Globals.Save();
+        Globals.Save(false);
         Admin.LoadAssets = new System.Collections.ArrayList();
   			Admin.LoadAssets.Add("Textures/BookMaterial.unity3d");
   			Admin.LoadAssets.Add("Textures/ArcadeScreens1Material.unity3d");

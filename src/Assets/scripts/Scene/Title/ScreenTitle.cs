@@ -31,7 +31,7 @@ public class ScreenTitle : MonoBehaviour
     private void OnApplicationQuit()
     {
         // Save data
-        Globals.Save();
+        Globals.Save(false);
         
         // Check quit
         Globals.OnApplicationQuitCheck();
@@ -104,7 +104,7 @@ public class ScreenTitle : MonoBehaviour
                     {
                         // Unlock arcade mode
                         UserProfileManager.CurrentPlayer.UnlockedArcadeMode = true;
-                        UserProfileManager.CurrentPlayer.Save();
+                        UserProfileManager.CurrentPlayer.Save(false);
 
                         // Show dialog of menu screen
                         Admin.ShowDialog("arcade-unlocked", false, false, string.Empty, 0);
@@ -125,7 +125,7 @@ public class ScreenTitle : MonoBehaviour
             // Check adding button for Buy Now only on PC builds 
             switch (Globals.GAME_BUILD)
             {
-                case Globals.GAME_BUILD_TYPE.BUILD_NORMAL_PC:
+                case Globals.GAME_BUILD_TYPE.BUILD_NORVITIA:
                     if (Globals.IsRegistered())
                     {
                         GoButtonBuyNow.active = false;
@@ -349,7 +349,7 @@ public class ScreenTitle : MonoBehaviour
 			cheatTouchLength = 0;
             showWarpZone = true;
 			UserProfileManager.CurrentPlayer.UnlockedArcadeMode = true;
-			UserProfileManager.CurrentPlayer.Save();
+			UserProfileManager.CurrentPlayer.Save(false);
 			
             this.UpdateArcadeMode();
         }

@@ -1,0 +1,20 @@
+// Stand-in for EZGUI's AnimateRotation: turns a GameObject (its local Euler angles) over time.
+using UnityEngine;
+
+public class AnimateRotation : EZAnimation
+{
+	public static AnimateRotation Do(GameObject go, ANIM_MODE mode, Vector3 dest, Interpolator interp, float duration, float delay = 0f, CompletionDelegate startDel = null, CompletionDelegate del = null)
+	{
+		AnimateRotation anim = new AnimateRotation();
+		anim.trans = go.transform;
+		anim.vStart = go.transform.localEulerAngles;
+		anim.vEnd = mode == ANIM_MODE.By ? anim.vStart + dest : dest;
+		anim.Begin(go, mode, interp, duration, delay, startDel, del);
+		return anim;
+	}
+
+	protected override void Apply(float f)
+	{
+		trans.localEulerAngles = vStart + (vEnd - vStart) * f;
+	}
+}

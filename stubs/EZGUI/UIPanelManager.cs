@@ -1,0 +1,46 @@
+// Stand-in for EZGUI's UIPanelManager: shows one of its child panels (found by name) at a time.
+using UnityEngine;
+
+public class UIPanelManager : MonoBehaviour
+{
+	public enum MENU_DIRECTION { Forwards, Backwards, Auto }
+	public enum SHOW_MODE { BringInForward, BringInBack, DismissForward, DismissBack }
+
+	public static UIPanelManager instance;
+
+	public UIPanel CurrentPanel { get; private set; }
+
+	private void Awake()
+	{
+		instance = this;
+	}
+
+	// shows the child panel of that name and hides the current one
+	public void BringIn(string panelName)
+	{
+		UIPanel panel = (UIPanel)transform.FindChild(panelName).gameObject.GetComponent("UIPanel");
+		if (CurrentPanel != null && CurrentPanel != panel)
+			CurrentPanel.gameObject.SetActiveRecursively(false);
+		panel.gameObject.SetActiveRecursively(true);
+		CurrentPanel = panel;
+	}
+
+	public void Dismiss()
+	{
+		if (CurrentPanel != null)
+			CurrentPanel.gameObject.SetActiveRecursively(false);
+		CurrentPanel = null;
+	}
+
+	public void Dismiss(MENU_DIRECTION direction)
+	{
+		Dismiss();
+	}
+
+	// after panels were added or destroyed: forgets a current panel that no longer exists
+	public void ScanChildren()
+	{
+		if (!CurrentPanel)
+			CurrentPanel = null;
+	}
+}

@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.KeyCode: the keys the game reads (the host names them in its `key` command).
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		Return = 13,
+		Escape = 27,
+		O = 111,
+		W = 119,
+		Z = 122,
+		F1 = 282,
+		F5 = 286,
+		F6 = 287,
+		F10 = 291,
+		F12 = 293,
+		LeftShift = 304,
+		LeftControl = 306,
+		Menu = 319
+	}
+}
