@@ -37,15 +37,27 @@ static class Scenes
 				Engine.Place("ZoomMainCamera", "Camera", "ZoomMainCamera");
 				break;
 			case "ScreenChat":
+				Engine.Place("UIPanelManager", "UIPanelManager");
+				break;
+			case "ScreenMinigame3":	// the 24 objects to pick, 6 x 4
+				for (int i = 0; i < 24; i++)
+					Engine.Place("Riddle" + (i + 1).ToString("00")).transform.position = new Vector3(140f * (i % 6) - 350f, 180f - 120f * (i / 6), 0f);
+				goto case "ScreenMinigame2";
+			case "ScreenMinigame5":	// six rings round the centre, Circle6 the smallest
+				for (int i = 1; i <= 6; i++)
+					((Sprite)Engine.Place("Circle" + i, "Sprite").GetComponent(typeof(Sprite))).width = 100f * (7 - i);
+				goto case "ScreenMinigame2";
 			case "ScreenMinigame2":
-			case "ScreenMinigame3":
-			case "ScreenMinigame5":
 			case "ScreenMinigame6":
 			case "ScreenMinigame7":
 			case "ScreenMinigame8":
 			case "ScreenMinigame9":
 			case "ScreenMinigame10":
 				Engine.Place("UIPanelManager", "UIPanelManager");
+				// the menu's object (found by name for Escape) with the panels' button scripts, and the Skip button shown after 60 s
+				Engine.Place("PanelGameMenuUI", "PanelGameMenuUI", "PanelOptionsUI", "PanelHelpUI", "PanelCreditsUI");
+				Component screen = GameObject.Find(level).GetComponent(level);
+				screen.GetType().GetField("GoSkipButton").SetValue(screen, Engine.Place("PanelMain").transform.FindChild("ButtonSkip").gameObject);
 				break;
 		}
 	}

@@ -94,7 +94,7 @@ namespace UnityEngine
 			if (BuildScene != null)
 				BuildScene(level);
 			foreach (Component c in toWake.ToArray())
-				if (c is MonoBehaviour && !(c.GetType().Assembly == typeof(Engine).Assembly))
+				if (c is MonoBehaviour && c.GetType().Assembly != typeof(Engine).Assembly)
 					Fill((MonoBehaviour)c);
 			List<Component> wake = toWake;
 			toWake = null;

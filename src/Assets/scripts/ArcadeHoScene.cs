@@ -28,8 +28,6 @@ public class ArcadeHoScene
         currentScene.name = arcadeScene.Name;
         currentScene.Create();
         currentScene.LoadScene(Globals.PATH_SCENES + currentScene.name, false);
-        currentScene.PreloadData();
-        currentScene.CreateSceneGameObjects();
         Admin.CurrentScene = currentScene;
         currentScene.ShowScene(storyScene);
         currentScene.CreateCurrentObjects();

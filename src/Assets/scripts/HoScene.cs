@@ -600,7 +600,7 @@ public class HoScene : Scene
 	// in hint mode the object list is a row of buttons: the one chosen gets the hint
 	public override void DrawGUI()
 	{
-		if (!isHintMode)
+		if (!isHintMode || Admin.IsShowingMenu || Admin.CurrentGameDialog != null)
 			return;
 
 		foreach (HiddenObject ho in currentObjects)
@@ -886,7 +886,7 @@ public class HoScene : Scene
 		{
 			Vector3 target = hop.goHop.transform.position;
 			GameObject goTarget = hop.goHopIcon != null ? hop.goHopIcon : hop.parentObject.goText;
-			if (goTarget != null && ZoomMainCamera.theCamera != null)
+			if (goTarget != null)
 				target = ZoomControl.theCamera.ScreenToWorldPoint(ZoomMainCamera.theCamera.WorldToScreenPoint(goTarget.transform.position));
 
 			hopp.animatePosition = AnimatePosition.Do(hop.goHop, EZAnimation.ANIM_MODE.FromTo, hop.goHop.transform.position, new Vector3(target.x, target.y, Globals.LAYER_OBJECTOVERPARTICLE), EZAnimation.linear, FOUND_LENGTH, 0f, null, null);
