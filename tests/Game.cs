@@ -21,6 +21,7 @@ public sealed class Game : IDisposable
 			start.ArgumentList.Add(level);
 		start.Environment["PIRATE_PREFS_DIR"] = Folder;
 		start.Environment["PIRATE_CONFIG_DIR"] = Folder;
+		start.Environment["PIRATE_RANDOM_SEED"] = "1";
 		using (Process process = Process.Start(start))
 		{
 			Task<string> output = process.StandardOutput.ReadToEndAsync();
