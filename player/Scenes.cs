@@ -13,6 +13,13 @@ static class Scenes
 
 	static void Build(string level)
 	{
+		if (Admin.PrefabPanelOptions != null)	// the panel prefabs carry their handlers (added once)
+		{
+			Admin.PrefabPanelOptions.GetComponent(typeof(PanelOptionsUI));
+			Admin.PrefabPanelCredits.GetComponent(typeof(PanelCreditsUI));
+			Admin.PrefabPanelHelp.GetComponent(typeof(PanelHelpUI));
+			Admin.PrefabPanelGameMenu.transform.FindChild("PanelGameMenuUI").GetComponent(typeof(PanelGameMenuUI));
+		}
 		switch (level)
 		{
 			case "GameStart":
