@@ -49,6 +49,10 @@ static class Dump
 				line.Append(Text(((UIRadioBtn)c).Text) + (((UIRadioBtn)c).Value ? " on" : string.Empty));
 			if (c is UITextField)
 				line.Append(Text(((UITextField)c).Text));
+			if (c is UIStateToggleBtn)
+				line.Append(" " + ((UIStateToggleBtn)c).states[((UIStateToggleBtn)c).StateNum]);
+			if (c is UISlider)
+				line.Append(" " + F(((UISlider)c).Value));
 		}
 		Console.WriteLine(line);
 		foreach (Transform child in go.transform)

@@ -111,10 +111,31 @@ static class Program
 		}
 	}
 
-	// press TYPE.METHOD: the method (private too) of the active script of that type, as an EZGUI button calls it
+	// press TYPE.METHOD: the method (private too) of the active script of that type, as an EZGUI button calls it;
+	// press NAME [VALUE]: the EZGUI control on the active object of that name as a click leaves it (a radio button
+	// set, a check box in its next state, a slider at VALUE), before its handler is pressed as above
 	static void Press(string name)
 	{
+		string[] words = name.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		name = words[0];
 		int dot = name.LastIndexOf('.');
+		if (dot < 0)
+		{
+			Component control = UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)).Cast<Component>()
+				.FirstOrDefault(c => c.name == name && (c is UIRadioBtn || c is UIStateToggleBtn || c is UISlider));
+			if (control is UIRadioBtn)
+				((UIRadioBtn)control).Value = true;
+			else if (control is UIStateToggleBtn)
+			{
+				UIStateToggleBtn toggle = (UIStateToggleBtn)control;
+				toggle.SetToggleState(toggle.states[(toggle.StateNum + 1) % toggle.states.Length]);
+			}
+			else if (control is UISlider)
+				((UISlider)control).Value = float.Parse(words[1]);
+			else
+				Console.WriteLine("press: no active control " + name);
+			return;
+		}
 		Type type = dot > 0 ? Engine.TypeByName(name.Substring(0, dot)) : null;
 		UnityEngine.Object script = type == null ? null : UnityEngine.Object.FindObjectOfType(type);
 		if (script == null)

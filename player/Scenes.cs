@@ -11,6 +11,14 @@ static class Scenes
 		Engine.PrefabHolders.Add("GameStart");	// its GameObject fields are prefabs that Admin keeps
 	}
 
+	// the child at that path (names split by '/'), made blank where absent
+	static Transform At(Transform parent, string path)
+	{
+		foreach (string name in path.Split('/'))
+			parent = parent.FindChild(name);
+		return parent;
+	}
+
 	static void Build(string level)
 	{
 		if (Admin.PrefabPanelOptions != null)	// the panel prefabs carry their handlers (added once)
@@ -19,6 +27,11 @@ static class Scenes
 			Admin.PrefabPanelCredits.GetComponent(typeof(PanelCreditsUI));
 			Admin.PrefabPanelHelp.GetComponent(typeof(PanelHelpUI));
 			Admin.PrefabPanelGameMenu.transform.FindChild("PanelGameMenuUI").GetComponent(typeof(PanelGameMenuUI));
+			// and hold what the code finds in them by name
+			foreach (string name in new[] { "CaptionMusic", "CaptionSound", "CheckBoxMusic", "CheckBoxSound", "SliderMusic", "SliderSound" })
+				Admin.PrefabPanelOptions.transform.FindChild(name);
+			foreach (string name in new[] { "Titles", "CreatedBy", "Others" })
+				Admin.PrefabPanelCredits.transform.FindChild(name);
 		}
 		switch (level)
 		{
@@ -28,7 +41,19 @@ static class Scenes
 				break;
 			case "ScreenTitle":
 				ScreenTitleUI ui = (ScreenTitleUI)Engine.Place("ScreenTitleUI", "ScreenTitleUI").GetComponent(typeof(ScreenTitleUI));
-				Transform players = Engine.Place("UIPanelManager", "UIPanelManager").transform.FindChild("PanelPlayers");
+				ScreenTitle title = (ScreenTitle)GameObject.Find("ScreenTitle").GetComponent(typeof(ScreenTitle));
+				// the panels (hidden until brought in) with what the code finds in them by name
+				Transform panels = Engine.Place("UIPanelManager", "UIPanelManager").transform;
+				Transform players = At(panels, "PanelPlayers");
+				foreach (string path in new[] { "PanelPlayers/ButtonsPlayers", "PanelName/NameTextField", "PanelName/ButtonsName", "PanelMessageBoxOK/ButtonsMessageBoxOK", "PanelMessageBoxYesNo/ButtonsMessageBoxYesNo" })
+					At(panels, path);
+				ui.PanelMessageBoxNameLabel = At(panels, "PanelName/Label").gameObject;
+				ui.PanelMessageBoxOKLabel = At(panels, "PanelMessageBoxOK/Label").gameObject;
+				ui.PanelMessageBoxYesNoLabel = At(panels, "PanelMessageBoxYesNo/Label").gameObject;
+				// the Arcade button and its area (world units) where pointing shows its tooltip
+				At(panels, "PanelMain/ButtonArcadeMode").position = new Vector3(0f, -60f, 0f);
+				title.TextTooltipArcadeMode = (SpriteText)At(panels, "PanelMain/ButtonArcadeMode/Tooltip").GetComponent(typeof(SpriteText));
+				title.RectTooltipArcadeMode = new Rect(-100f, -90f, 200f, 60f);
 				ui.Players = new GameObject[6];
 				for (int i = 0; i < 6; i++)
 				{
@@ -54,12 +79,31 @@ static class Scenes
 				for (int i = 1; i <= 6; i++)
 					((Sprite)Engine.Place("Circle" + i, "Sprite").GetComponent(typeof(Sprite))).width = 100f * (7 - i);
 				goto case "ScreenMinigame2";
+			case "ScreenMinigame10":	// the arrows round the 4 x 4 grid: above and below each column, left and right of each row
+				for (int i = 0; i < 4; i++)
+				{
+					Engine.Place("ArrowUp" + (i + 1)).transform.position = new Vector3(150f * i - 226f, 122f, 0f);
+					Engine.Place("ArrowDown" + (i + 1)).transform.position = new Vector3(150f * i - 226f, -278f, 0f);
+					Engine.Place("ArrowLeft" + (i + 1)).transform.position = new Vector3(-376f, 42f - 80f * i, 0f);
+					Engine.Place("ArrowRight" + (i + 1)).transform.position = new Vector3(374f, 42f - 80f * i, 0f);
+				}
+				goto case "ScreenMinigame2";
+			case "ScreenMinigame7":	// three big jars in the middle, the ten small ones in a column on each side
+				for (int i = 1; i <= 3; i++)
+					Engine.Place("Big" + i).transform.position = new Vector3(220f * i - 440f, 0f, 6f);
+				for (int i = 0; i < 10; i++)
+					Engine.Place("Small" + (i + 1)).transform.position = new Vector3(i < 5 ? -420f : 420f, 240f - 120f * (i % 5), 5f);
+				goto case "ScreenMinigame2";
+			case "ScreenMinigame8":	// the 70 tiles, 10 x 7, where the screen takes them to be
+				for (int i = 0; i < 70; i++)
+					Engine.Place("M8-" + (i + 1).ToString("00")).transform.position = new Vector3(64f * (i % 10) - 282f, 195f - 64f * (i / 10), 4f);
+				GameObject image = Engine.Place("Image");	// the full picture, shown once solved
+				image.active = false;
+				((ScreenMinigame8)GameObject.Find(level).GetComponent(level)).Image = image;
+				goto case "ScreenMinigame2";
 			case "ScreenMinigame2":
 			case "ScreenMinigame6":
-			case "ScreenMinigame7":
-			case "ScreenMinigame8":
 			case "ScreenMinigame9":
-			case "ScreenMinigame10":
 				Engine.Place("UIPanelManager", "UIPanelManager");
 				// the menu's object (found by name for Escape) with the panels' button scripts, and the Skip button shown after 60 s
 				Engine.Place("PanelGameMenuUI", "PanelGameMenuUI", "PanelOptionsUI", "PanelHelpUI", "PanelCreditsUI");

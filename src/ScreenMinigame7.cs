@@ -333,7 +333,7 @@ public class ScreenMinigame7 : MonoBehaviour
 			if (bigGlassIncreaseTimer.Finished == true)
 			{
 				bigGlassIncreaseTimer = null;
-				bigGlassIncreasingGlass.filledVolume += bigGlassIncreaseValue;
+				bigGlassIncreasingGlass.filledVolume = (float)Math.Round(bigGlassIncreasingGlass.filledVolume + bigGlassIncreaseValue, 2);
 				
 				SetBigGlassLevel(bigGlassIncreasingGlass, bigGlassIncreasingGlass.filledVolume);
 				

@@ -1,4 +1,5 @@
-// Stand-in for EZGUI's UIPanelManager: shows one of its child panels (found by name) at a time.
+// Stand-in for EZGUI's UIPanelManager: shows one of its child panels (found by name) at a time; the panels under
+// it when it wakes (the scene's and those the screen's Awake added) start hidden.
 using UnityEngine;
 
 public class UIPanelManager : MonoBehaviour
@@ -13,6 +14,8 @@ public class UIPanelManager : MonoBehaviour
 	private void Awake()
 	{
 		instance = this;
+		foreach (Transform panel in transform)
+			UIPanel.Hide(panel.gameObject);
 	}
 
 	// shows the child panel of that name and hides the current one
@@ -20,15 +23,15 @@ public class UIPanelManager : MonoBehaviour
 	{
 		UIPanel panel = (UIPanel)transform.FindChild(panelName).gameObject.GetComponent("UIPanel");
 		if (CurrentPanel != null && CurrentPanel != panel)
-			CurrentPanel.gameObject.SetActiveRecursively(false);
-		panel.gameObject.SetActiveRecursively(true);
+			UIPanel.Hide(CurrentPanel.gameObject);
+		UIPanel.Show(panel.gameObject, true);
 		CurrentPanel = panel;
 	}
 
 	public void Dismiss()
 	{
 		if (CurrentPanel != null)
-			CurrentPanel.gameObject.SetActiveRecursively(false);
+			UIPanel.Hide(CurrentPanel.gameObject);
 		CurrentPanel = null;
 	}
 

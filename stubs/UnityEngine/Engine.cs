@@ -302,6 +302,8 @@ namespace UnityEngine
 		// Instantiate: a copy of the object tree, each component copied field by field (shallow), in the scene
 		internal static Object Clone(Object original)
 		{
+			if (original == null)
+				throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject go = original as GameObject;
 			if (go == null)
 				return original.Copy();

@@ -12,6 +12,7 @@ namespace UnityEngine
 		internal bool inScene;	// false for prefabs (assets): not found, not updated, not dumped
 		internal bool keep;	// DontDestroyOnLoad
 		internal bool blank;	// made by Find: stands at the root until FindChild asks for it as a child
+		internal bool panelHidden;	// turned off by its dismissed UIPanel (not by the game): bringing the panel in turns it on
 		private bool isActive = true;
 		public int layer;
 
@@ -40,6 +41,7 @@ namespace UnityEngine
 			get { return isActive; }
 			set
 			{
+				panelHidden = false;
 				if (isActive == value)
 					return;
 				isActive = value;

@@ -69,9 +69,19 @@ namespace UnityEngine
 			if (go == null || !gameObject.inScene)
 				go = new GameObject(name, gameObject.inScene);
 			go.blank = false;
+			if (!gameObject.active)	// as SetActiveRecursively(false) on this object (or hiding its panel) would have left it
+				TurnOff(go, gameObject.panelHidden);
 			go.transform.SetParent(this);
 			go.transform.localPosition = new Vector3(0f, 0f, 0f);
 			return go.transform;
+		}
+
+		private static void TurnOff(GameObject go, bool panelHidden)
+		{
+			go.active = false;
+			go.panelHidden = panelHidden;
+			foreach (Transform child in go.transform.children)
+				TurnOff(child.gameObject, panelHidden);
 		}
 
 		public IEnumerator GetEnumerator()

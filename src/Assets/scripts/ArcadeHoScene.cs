@@ -46,8 +46,9 @@ public class ArcadeHoScene
         if (roundDone)
             return;
 
-        roundTime += Time.deltaTime;
-        if (currentScene.completedScene && currentScene.victoryParticleTimer == null)
+        if (!currentScene.completedScene)
+            roundTime += Time.deltaTime;
+        else if (currentScene.victoryParticleTimer == null)
         {
             roundDone = true;
             if (arcadeScene.BestTime == 0f || roundTime < arcadeScene.BestTime)

@@ -905,9 +905,9 @@ public class HoScene : Scene
 		else
 			GameObject.Destroy(hop.goHop);
 
-		if (hop.ShowDialog != string.Empty)
+		if (hop.ShowDialog != string.Empty && !Admin.IsArcadeMode)
 			Admin.ShowDialog(hop.ShowDialog, true, true, string.Empty, 0f);
-		if (hop.IfFoundOpenScene != string.Empty)
+		if (hop.IfFoundOpenScene != string.Empty && !Admin.IsArcadeMode)
 		{
 			Admin.GetStoryHiddenObjectScene(hop.IfFoundOpenScene).Open = true;
 			UpdateNavigationButtons();

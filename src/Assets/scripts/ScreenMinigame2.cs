@@ -397,7 +397,7 @@ using UnityEngine;
 				 	
 						Vector3 answer = Globals.GetScreenToWorldPoint( Globals.GetOrientationX( draggingPiece.StartX ), Globals.GetOrientationY( draggingPiece.StartY ), 3, 0, 0.78f, true, true );						
 
-						flyAnimation = AnimatePosition.Do( draggingPiece.gameObject, EZAnimation.ANIM_MODE.By, draggingPiece.gameObject.transform.position, answer, EZAnimation.sinusInOut, FLY_LENGTH );					
+						flyAnimation = AnimatePosition.Do( draggingPiece.gameObject, EZAnimation.ANIM_MODE.To, draggingPiece.gameObject.transform.position, answer, EZAnimation.sinusInOut, FLY_LENGTH );					
 
 						flyingPiece = draggingPiece;
 			

@@ -20,6 +20,7 @@ public class ScreenArcadeMode : MonoBehaviour
     {
         if (Admin.GameStartLoaded == true)
         {
+            // back from a round, the story's scene and screen are restored
             Admin.IsArcadeMode = false;
 
             // The arcade levels are the story's hidden object scenes

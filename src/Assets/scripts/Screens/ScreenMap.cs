@@ -21,7 +21,6 @@ public class ScreenMap : MonoBehaviour
     {
         if (Admin.GameStartLoaded == true)
         {
-            Globals.SetUiManagerToTouchpad();
             materialMap.mainTexture = (Texture2D)Admin.GetAssetBundle("Textures/" + Admin.CurrentMapFile + ".unity3d").assetBundle.mainAsset;
 
             // A marker for each scene of the story screen
