@@ -53,6 +53,8 @@ static class Dump
 				line.Append(" " + ((UIStateToggleBtn)c).states[((UIStateToggleBtn)c).StateNum]);
 			if (c is UISlider)
 				line.Append(" " + F(((UISlider)c).Value));
+			if (c is AudioSource && ((AudioSource)c).isPlaying)
+				line.Append(" playing " + ((AudioSource)c).clip.name + " volume " + F(((AudioSource)c).volume));
 		}
 		Console.WriteLine(line);
 		foreach (Transform child in go.transform)

@@ -105,8 +105,7 @@ static class Scenes
 			case "ScreenMinigame6":
 			case "ScreenMinigame9":
 				Engine.Place("UIPanelManager", "UIPanelManager");
-				// the menu's object (found by name for Escape) with the panels' button scripts, and the Skip button shown after 60 s
-				Engine.Place("PanelGameMenuUI", "PanelGameMenuUI", "PanelOptionsUI", "PanelHelpUI", "PanelCreditsUI");
+				// the Skip button, shown after 60 s
 				Component screen = GameObject.Find(level).GetComponent(level);
 				screen.GetType().GetField("GoSkipButton").SetValue(screen, Engine.Place("PanelMain").transform.FindChild("ButtonSkip").gameObject);
 				break;

@@ -6,8 +6,8 @@ public class HiddenObjectTest
 {
 	public static readonly string Beach = StoryTest.Warp(3) + "key Return\nwait 1.5\n";
 
-	// anchor, two coins, hat, shell, then the map with its dialog, closed: the victory shows
-	public const string BeachFound = "click 88 210\nclick 266 124\nclick 536 304\nclick 182 480\nclick 350 202\nclick 450 448\nwait 2\nkey Return\nwait 2\n";
+	// anchor, two coins, hat, the shell once listed, then the map with its dialog, closed: the victory shows
+	public const string BeachFound = "click 88 210\nclick 266 124\nclick 536 304\nclick 182 480\nwait 1.5\nclick 350 202\nclick 450 448\nwait 2\nkey Return\nwait 2\n";
 
 	// a point of the picture with no object
 	public const string Miss = "click 600 560\n";

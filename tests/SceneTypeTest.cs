@@ -51,13 +51,14 @@ public class SceneTypeTest
 	}
 
 	[Fact]
-	public void ShadowSceneListsIconsAndItsEndLeadsThroughDialogAndChat()
+	public void ShadowSceneListsIconsAndTheScreenEndsThroughItsChat()
 	{
 		using (Game game = new Game())
 		{
 			string output = game.Run(Cave + CaveTorches + "click 332 176\nwait 2\npress HoSceneUI.ButtonNavUp\nwait 3\ndump\n"
 				+ HiddenObjectTest.Miss + "click 120 498\nwait 1.5\ndump\nclick 332 338\nclick 524 180\nclick 214 126\nclick 614 226\nwait 5\ndump\n"
-				+ "key Return\nwait 3\ndump\npress ChatUI.ButtonSkip\nwait 5\n");
+				+ "key Return\nwait 1.5\npress HoSceneUI.ButtonNavDown\nwait 3\nclick 140 220\nclick 510 308\nclick 576 120\nwait 6\ndump\n"
+				+ "press ChatUI.ButtonSkip\nwait 5\n");
 			string[] dumps = StoryTest.Dumps(output);
 			Assert.Contains("HoScene ghostship", dumps[1]);
 			Assert.Contains("Icon bell bell (315, 240", dumps[1]);
@@ -66,8 +67,8 @@ public class SceneTypeTest
 			Assert.DoesNotContain("    bell bell", dumps[2]);
 			Assert.DoesNotContain("Icon bell bell", dumps[2]);
 			Assert.Contains("    wheel wheel", dumps[2]);
-			// its end dialog, then the screen's all-completed chat, skipped: the next story screen
 			Assert.Contains("\"The ghost is gone.\"", dumps[3]);
+			// back in the cave, finished too: the screen's all-completed chat, skipped: the next story screen
 			Assert.Contains("\"[#000000]Who dares to board my ship?\"", dumps[4]);
 			Assert.Contains("Level: ScreenMinigame3", output);
 		}

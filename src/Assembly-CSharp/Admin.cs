@@ -303,6 +303,7 @@ public class Admin
         CurrentHoScene = string.Empty;
         ShownMapStartDialog = false;
         ShownArcadeStartDialog = false;
+        ArcadeScenes.Clear();
         ShowingAllCompletedDialog = false;
         ShowingAllCompletedChat = false;
         ShowingAllCompletedMinigame = false;

@@ -1,11 +1,9 @@
 // Stand-in for EZGUI's UIRadioBtn: radio buttons under the same parent form one group (shown or hidden);
 // setting one clears the others.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIRadioBtn : MonoBehaviour
 {
-	static List<UIRadioBtn> all = new List<UIRadioBtn>();
 	bool value;
 
 	public string Text { get; set; } = string.Empty;
@@ -15,17 +13,12 @@ public class UIRadioBtn : MonoBehaviour
 		get { return value; }
 		set
 		{
-			all.RemoveAll(b => !b);
-			if (value)
-				foreach (UIRadioBtn other in all)
-					if (other != this && other.transform.parent == transform.parent)
-						other.value = false;
+			if (value && transform.parent != null)
+				foreach (Transform sibling in transform.parent)
+					foreach (Component other in sibling.gameObject.components)
+						if (other is UIRadioBtn)
+							((UIRadioBtn)other).value = false;
 			this.value = value;
 		}
-	}
-
-	private void Awake()
-	{
-		all.Add(this);
 	}
 }

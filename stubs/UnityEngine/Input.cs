@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Input: mouse, keys and typed text as set by the host, latched once a frame
-// so that the Down/Up edges hold for exactly one frame.
+// so that the Down/Up edges hold for exactly one frame; a Backspace key down types '\b'.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -46,7 +46,7 @@ namespace UnityEngine
 			nextButtons.CopyTo(buttons, 0);
 			lastKeys = keys;
 			keys = new HashSet<KeyCode>(nextKeys);
-			inputString = typed;
+			inputString = (GetKeyDown(KeyCode.Backspace) ? "\b" : string.Empty) + typed;	// as Unity types a backspace
 			typed = string.Empty;
 		}
 	}

@@ -1,8 +1,10 @@
-// Stand-in for UnityEngine.KeyCode: the keys the game reads (the host names them in its `key` command).
+// Stand-in for UnityEngine.KeyCode: the keys the game reads (the host names them in its `key` command), and
+// Backspace, which types '\b' into a text field.
 namespace UnityEngine
 {
 	public enum KeyCode
 	{
+		Backspace = 8,
 		Return = 13,
 		Escape = 27,
 		O = 111,

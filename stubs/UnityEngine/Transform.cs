@@ -14,7 +14,14 @@ namespace UnityEngine
 		private Transform parentTransform;
 
 		public Vector3 localPosition;
-		public Vector3 localEulerAngles;
+		private Vector3 angles;
+
+		// read back within [0, 360), as Unity gives them from the rotation
+		public Vector3 localEulerAngles
+		{
+			get { return angles; }
+			set { angles = new Vector3((value.x % 360f + 360f) % 360f, (value.y % 360f + 360f) % 360f, (value.z % 360f + 360f) % 360f); }
+		}
 		public Vector3 localScale = new Vector3(1f, 1f, 1f);
 
 		public Vector3 position

@@ -475,7 +475,7 @@ public class ScreenTitleUI : MonoBehaviour
 				case MESSAGE_BOX_YES_NO_ACTION.DELETE_PLAYER:
 					if (chosenUserProfile != null)
 					{
-						System.IO.File.Delete(chosenUserProfile.FileName);
+						PlayerPrefs.DeleteKey(chosenUserProfile.FileName);
 						UserProfileManager.Players.Remove(chosenUserProfile);
 						int i = 1;
 
