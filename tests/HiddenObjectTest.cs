@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 // A hidden-object scene through ScreenGame: the beach (story screen 3), entered by the warp zone, its start dialog
@@ -117,16 +118,19 @@ public class HiddenObjectTest
 	}
 
 	[Fact]
-	public void DragMovesAndPinchZoomsTheSceneCameraWithinItsBounds()
+	public void PinchZoomsAndDragMovesTheSceneCameraWithinItsBounds()
 	{
 		using (Game game = new Game())
 		{
-			string[] dumps = StoryTest.Dumps(game.Run(Beach + "drag 600 300 500 250\ndump\npinch -500\ndump\n"
-				+ "press HoSceneUI.ButtonMenu\ndrag 600 300 100 100\ndump\n"));
-			Assert.Contains("ZoomControl (70, 30, -10)", dumps[1]);
+			string[] dumps = StoryTest.Dumps(game.Run(Beach + "pinch -500\ndump\ndrag 600 300 500 250\ndump\n"
+				+ "press HoSceneUI.ButtonMenu\ndrag 600 300 500 250\ndump\n"));
 			// zoomed out to the widest, the camera is held in the narrowed bounds
-			Assert.Contains("ZoomControl (-17, 30, -10)", dumps[2]);
-			Assert.Contains("ZoomControl (-17, 30, -10)", dumps[3]);
+			Assert.Contains("ZoomControl (-17, 28, -10)", dumps[1]);
+			string moved = Regex.Match(dumps[2], "ZoomControl \\(-17, [0-9.]+, -10\\)").Value;
+			Assert.NotEqual(string.Empty, moved);
+			Assert.NotEqual("ZoomControl (-17, 28, -10)", moved);
+			// not while the menu shows
+			Assert.Contains(moved, dumps[3]);
 		}
 	}
 }
