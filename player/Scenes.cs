@@ -105,6 +105,10 @@ static class Scenes
 			case "ScreenMinigame6":
 			case "ScreenMinigame9":
 				Engine.Place("UIPanelManager", "UIPanelManager");
+				if (level != "ScreenMinigame7")	// Reset is M7's, Instructions M2's and M7's
+					Engine.Absent.Add("ButtonReset");
+				if (level != "ScreenMinigame2" && level != "ScreenMinigame7")
+					Engine.Absent.Add("ButtonInstructions");
 				// the Skip button, shown after 60 s
 				Component screen = GameObject.Find(level).GetComponent(level);
 				screen.GetType().GetField("GoSkipButton").SetValue(screen, Engine.Place("PanelMain").transform.FindChild("ButtonSkip").gameObject);

@@ -16,6 +16,8 @@ namespace UnityEngine
 		// scripts whose unassigned GameObject fields hold prefabs (kept out of the scene), besides fields named Prefab*
 		public static List<string> PrefabHolders = new List<string>();
 		public static bool HasQuit { get; private set; }
+		// names the level's scene does not hold: GameObject.Find makes no blank for them (reset at each level load)
+		public static List<string> Absent = new List<string>();
 
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
@@ -88,6 +90,7 @@ namespace UnityEngine
 				if (go.transform.parent == null && !go.keep)
 					DestroyNow(go);
 			Application.loadedLevelName = level;
+			Absent.Clear();
 			toWake = new List<Component>();
 			Place(level, level);
 			mainCamera = (Camera)Place("Main Camera", "Camera").GetComponent(typeof(Camera));

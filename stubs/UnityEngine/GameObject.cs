@@ -88,7 +88,7 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.objects)
 				if (go.name == name && (found == null || go.active && !found.active))
 					found = go;
-			if (found == null)
+			if (found == null && !Engine.Absent.Contains(name))
 				found = new GameObject(name, true) { blank = true };
 			return found;
 		}
