@@ -54,6 +54,7 @@ static class Scenes
 				At(panels, "PanelMain/ButtonArcadeMode").position = new Vector3(0f, -60f, 0f);
 				title.TextTooltipArcadeMode = (SpriteText)At(panels, "PanelMain/ButtonArcadeMode/Tooltip").GetComponent(typeof(SpriteText));
 				title.RectTooltipArcadeMode = new Rect(-100f, -90f, 200f, 60f);
+				(title.GoSurveyBuild = title.transform.FindChild("GoSurveyBuild").gameObject).active = false;	// shown by the survey build only
 				ui.Players = new GameObject[6];
 				for (int i = 0; i < 6; i++)
 				{
@@ -70,6 +71,14 @@ static class Scenes
 				break;
 			case "ScreenChat":
 				Engine.Place("UIPanelManager", "UIPanelManager");
+				ScreenChat chat = (ScreenChat)GameObject.Find(level).GetComponent(level);
+				foreach (System.Reflection.FieldInfo f in typeof(ScreenChat).GetFields())	// the backgrounds start hidden; Start shows the chat's
+					if (f.Name.StartsWith("Background"))
+					{
+						GameObject background = Engine.Place(f.Name);
+						background.active = false;
+						f.SetValue(chat, background);
+					}
 				break;
 			case "ScreenMinigame3":	// the 24 objects to pick, 6 x 4
 				for (int i = 0; i < 24; i++)

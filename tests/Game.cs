@@ -6,6 +6,8 @@ using System.Diagnostics;
 public sealed class Game : IDisposable
 {
 	public readonly string Folder = Directory.CreateTempSubdirectory("pirate-test-").FullName;
+	// more environment variables for the game's runs
+	public readonly Dictionary<string, string> Environment = new Dictionary<string, string>();
 
 	public string Run(string commands, string level = null)
 	{
@@ -21,6 +23,8 @@ public sealed class Game : IDisposable
 			start.ArgumentList.Add(level);
 		start.Environment["PIRATE_PREFS_DIR"] = Folder;
 		start.Environment["PIRATE_CONFIG_DIR"] = Folder;
+		foreach (KeyValuePair<string, string> variable in Environment)
+			start.Environment[variable.Key] = variable.Value;
 		start.Environment["PIRATE_RANDOM_SEED"] = "1";
 		using (Process process = Process.Start(start))
 		{
