@@ -56,6 +56,8 @@ static class Dump
 			if (c is AudioSource && ((AudioSource)c).isPlaying)
 				line.Append(" playing " + ((AudioSource)c).clip.name + " volume " + F(((AudioSource)c).volume));
 		}
+		if (go.transform.localEulerAngles.z != 0f)
+			line.Append(" rot " + F(go.transform.localEulerAngles.z));
 		Console.WriteLine(line);
 		foreach (Transform child in go.transform)
 			Tree(child.gameObject, depth + 1);

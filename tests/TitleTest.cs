@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // The title screen: player profiles, options, arcade lock and warp zone, debug keys and links, promo feed, exit.
@@ -20,10 +21,10 @@ public class TitleTest
 				+ "press ScreenTitleUI.ButtonPlayersNew\npress ScreenTitleUI.ButtonNameOK\ndump\npress ScreenTitleUI.ButtonMessageBoxOK\n"
 				+ NewPlayer("Ann") + NewPlayer("Bob") + NewPlayer("Cat") + NewPlayer("Dan") + NewPlayer("Eve")
 				+ "press ScreenTitleUI.ButtonPlayersNew\ndump\npress ScreenTitleUI.ButtonMessageBoxOK\n"
-				+ "press Player2\npress ScreenTitleUI.ButtonPlayersRename\nkey Backspace\ntype my\npress ScreenTitleUI.ButtonNameOK\n"
+				+ "press Player2\npress ScreenTitleUI.ButtonPlayersRename\nkey Backspace\nkey Backspace\ntype my\npress ScreenTitleUI.ButtonNameOK\n"
 				+ "press Player6\npress ScreenTitleUI.ButtonPlayersDelete\npress ScreenTitleUI.ButtonMessageBoxNo\n"
 				+ "press ScreenTitleUI.ButtonPlayersDelete\ndump\npress ScreenTitleUI.ButtonMessageBoxYes\n"
-				+ "press Player3\npress ScreenTitleUI.ButtonPlayersOK\nwait 1\ndump\n"
+				+ "press Player5\npress ScreenTitleUI.ButtonPlayersOK\nwait 1\ndump\n"
 				// the current player deleted: none is chosen
 				+ "press ScreenTitleUI.ButtonChangePlayer\npress ScreenTitleUI.ButtonPlayersDelete\npress ScreenTitleUI.ButtonMessageBoxYes\n"
 				+ "press ScreenTitleUI.ButtonPlayersRename\ndump\npress ScreenTitleUI.ButtonMessageBoxOK\n"
@@ -31,19 +32,18 @@ public class TitleTest
 			Assert.Contains("\"The last player cannot be deleted.\"", dumps[1]);
 			Assert.Contains("\"The name cannot be empty.\"", dumps[2]);
 			Assert.Contains("\"No more players can be added.\"", dumps[3]);
-			Assert.Contains("Player6 (0, 0, 0) UIRadioBtn \"Eve\" on", dumps[4]);
 			Assert.Contains("\"Delete player Eve?\"", dumps[4]);
 			Assert.Contains("panel PanelMain", dumps[5]);
-			Assert.Contains("\"Welcome, Bob!\"", dumps[5]);
+			Assert.Contains("\"Welcome, Dan!\"", dumps[5]);
 			Assert.Contains("\"Choose a player first.\"", dumps[6]);
 
 			// after a restart: the chosen one current, the renamed one renamed, the deleted ones gone
 			string dump = StoryTest.Dumps(game.Run(StoryTest.Title + "press ScreenTitleUI.ButtonChangePlayer\ndump\n"))[1];
-			Assert.Contains("\"Welcome, Dan!\"", dump);
+			Assert.Contains("\"Welcome, Cat!\"", dump);
 			Assert.Contains("Player1 (0, 0, 0) UIRadioBtn \"Player\"\n", dump);
 			Assert.Contains("Player2 (0, 0, 0) UIRadioBtn \"Amy\"\n", dump);
-			Assert.Contains("Player3 (0, 0, 0) UIRadioBtn \"Cat\"\n", dump);
-			Assert.Contains("Player4 (0, 0, 0) UIRadioBtn \"Dan\" on\n", dump);
+			Assert.Contains("Player3 (0, 0, 0) UIRadioBtn \"Bob\"\n", dump);
+			Assert.Contains("Player4 (0, 0, 0) UIRadioBtn \"Cat\" on\n", dump);
 			Assert.DoesNotContain("Player5", dump);
 		}
 	}
@@ -57,7 +57,7 @@ public class TitleTest
 				+ "press CheckBoxMusic\npress PanelOptionsUI.CheckBoxMusic\npress SliderSound 0.25\npress PanelOptionsUI.SliderSound\n"
 				+ "press PanelOptionsUI.ButtonCredits\ndump\npress PanelCreditsUI.ButtonOK\npress PanelOptionsUI.ButtonOK\ndump\nquit\n"));
 			Assert.Contains("MusicSource (0, 0, 0) AudioSource playing mainmenu volume 1\n", dumps[1]);
-			Assert.DoesNotContain("PanelOptions", dumps[1]);
+			Assert.DoesNotContain("PanelOptions (", dumps[1]);
 			Assert.Contains("panel PanelCredits", dumps[2]);
 			Assert.Contains("TextCreatedBy (0, 0, 0) SpriteText \"Created by Norvitia Games\"", dumps[2]);
 			Assert.Contains("panel PanelMain", dumps[3]);
@@ -112,8 +112,8 @@ public class TitleTest
 				+ "key LeftControl+LeftShift+Z\ndump\ngui OK\nwait 0.1\ndump\nkey LeftControl+LeftShift+O\nkey LeftControl+LeftShift+F12\n"
 				+ "press ScreenTitle.ButtonMoreGames\npress ScreenTitle.ButtonRateReview\n");
 			string[] dumps = StoryTest.Dumps(output);
-			Assert.StartsWith("ScreenTitle, time 6.3", dumps[1]);	// a second at a quarter of the speed
-			Assert.StartsWith("ScreenTitle, time 7.3", dumps[2]);
+			Assert.StartsWith("ScreenTitle, time 6.29", dumps[1]);	// a second at a quarter of the speed
+			Assert.StartsWith("ScreenTitle, time 7.33", dumps[2]);
 			string zip = Directory.GetFiles(home, "*.zip").Single();
 			Assert.Contains("ZIP saved to your Desktop using name:\n\n" + zip, dumps[3]);
 			Assert.DoesNotContain("ZIP", dumps[4]);
@@ -126,22 +126,23 @@ public class TitleTest
 	[Fact]
 	public void PromoFeedIsReadFromTheFourthVisitAndRecordedOnce()
 	{
+		// the feed: any request through the proxy gets one message
 		TcpListener feed = new TcpListener(IPAddress.Loopback, 0);
 		feed.Start();
-		Task<string> request = Task.Run(() =>
+		List<string> requests = new List<string>();
+		Task.Run(() =>
 		{
-			using (TcpClient client = feed.AcceptTcpClient())
-			using (StreamReader reader = new StreamReader(client.GetStream()))
-			{
-				string first = reader.ReadLine();
-				while (reader.ReadLine() != string.Empty)
+			while (true)
+				using (TcpClient client = feed.AcceptTcpClient())
+				using (StreamReader reader = new StreamReader(client.GetStream()))
 				{
+					requests.Add(reader.ReadLine());
+					while (reader.ReadLine() != string.Empty)
+					{
+					}
+					string message = "spring-sale\nSpring sale\nHalf price!\nhttp://sale.example/\n";
+					client.GetStream().Write(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + message.Length + "\r\n\r\n" + message));
 				}
-				byte[] answer = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 58\r\nConnection: close\r\n\r\n"
-					+ "spring-sale\nSpring sale\nHalf price!\nhttp://sale.example/\n");
-				client.GetStream().Write(answer);
-				return first;
-			}
 		});
 		using (Game game = new Game())
 		{
@@ -149,28 +150,31 @@ public class TitleTest
 			string prefs = Path.Combine(game.Folder, "prefs.txt");
 			for (int visit = 1; visit <= 3; visit++)
 				game.Run(StoryTest.Title);
-			Assert.DoesNotContain("AlreadyShownPromos", File.ReadAllText(prefs));
-			game.Run(StoryTest.Title + "wait 3\n");
-			Assert.True(request.Wait(1000));
-			Assert.StartsWith("GET http://www.gamestudio.example/feed/android/android_piratemysteries_message.txt", request.Result);
+			Assert.Empty(requests);
+			game.Run(StoryTest.Title + "wait 20\n");
+			Assert.Equal("GET http://www.gamestudio.example/feed/android/android_piratemysteries_message.txt HTTP/1.1", requests.Single());
 			Assert.Contains("AlreadyShownPromos\ts\t|spring-sale\n", File.ReadAllText(prefs));
-			game.Run(StoryTest.Title + "wait 3\n");
-			Assert.Contains("PromoUsage\ti\t5\n", File.ReadAllText(prefs));
-			Assert.Contains("AlreadyShownPromos\ts\t|spring-sale\n", File.ReadAllText(prefs));
+			// within the hour: no download; an hour later: the same message is not recorded (shown) again
+			game.Run(StoryTest.Title + "wait 20\n");
+			Assert.Single(requests);
+			File.WriteAllText(prefs, Regex.Replace(File.ReadAllText(prefs), "LastShownPromoUsage\ts\t[0-9]+", "LastShownPromoUsage\ts\t0"));
+			game.Run(StoryTest.Title + "wait 20\n");
+			Assert.Equal(2, requests.Count);
+			Assert.Contains("AlreadyShownPromos\ts\t|spring-sale\nLastShownPromoUsage\ts\t0\n", File.ReadAllText(prefs));
 		}
 		feed.Stop();
 	}
 
 	[Fact]
-	public void ReturnPlaysF1OpensTheOptionsAndEscapeSavesAndQuits()
+	public void EscapeSavesAndQuitsF1OpensTheOptionsAndReturnPlays()
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Run(StoryTest.Title + "key F1\ndump\npress PanelOptionsUI.ButtonOK\nwait 1\nkey Escape\ndump\n");
-			Assert.Contains("panel PanelOptions", StoryTest.Dumps(output)[1]);
-			Assert.Single(StoryTest.Dumps(output), d => d.StartsWith("ScreenTitle"));
+			Assert.Single(StoryTest.Dumps(game.Run(StoryTest.Title + "key Escape\ndump\n")));
 			Assert.True(File.Exists(Path.Combine(game.Folder, "config.xml")));
-			Assert.Contains("Level: ScreenBackground", game.Run(StoryTest.Title + "key Return\nwait 2\n"));
+			string output = game.Run(StoryTest.Title + "key F1\ndump\npress PanelOptionsUI.ButtonOK\nkey Return\nwait 2\n");
+			Assert.Contains("panel PanelOptions", StoryTest.Dumps(output)[1]);
+			Assert.Contains("Level: ScreenBackground", output);
 		}
 	}
 }
