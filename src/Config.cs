@@ -16,8 +16,6 @@ public class Config
 	public static bool HasExpired = false;
 	public static float DemoTimeLeft = 3600f;
 	
-	public const string CONFIG_FILE = "config.xml";
-	
 	/// <summary>
 	/// The folder of the config file (env var PIRATE_CONFIG_DIR moves it)
 	/// </summary>
@@ -35,7 +33,7 @@ public class Config
 	/// </summary>
 	private static XmlCore OpenXml()
 	{
-		XmlCore xmlCore = new XmlCore( Path.Combine( GetConfigFolder(), CONFIG_FILE ) );
+		XmlCore xmlCore = new XmlCore( Path.Combine( GetConfigFolder(), "config.xml" ) );
 		xmlCore.XmlPresetStart( "config" );
 		foreach ( string field in new string[] { "musicon", "musicvolume", "soundon", "soundvolume", "registrationkey", "lastusedprofileid", "hasexpired", "demotimeleft" } )
 			xmlCore.XmlPresetInsert( field );
@@ -79,17 +77,14 @@ public class Config
 	}
 	
 	/// <summary>
-	/// Zips the config folder to the Desktop (or the home folder); returns the zip's name or string.Empty
+	/// Zips the config folder to the Desktop; returns the zip's name or string.Empty
 	/// </summary>
 	public static string ZipConfigFolder()
 	{
 		try
 		{
 			Save();
-			string folder = Environment.GetFolderPath( Environment.SpecialFolder.DesktopDirectory );
-			if ( !Directory.Exists( folder ) )
-				folder = Environment.GetFolderPath( Environment.SpecialFolder.UserProfile );
-			string zipName = Path.Combine( folder, "PirateMysteries-config-" + DateTime.Now.ToString( "yyyyMMdd-HHmmss" ) + ".zip" );
+			string zipName = Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.DesktopDirectory ), "PirateMysteries-config-" + DateTime.Now.ToString( "yyyyMMdd-HHmmss" ) + ".zip" );
 			new FastZip().CreateZip( zipName, GetConfigFolder(), true, null );
 			return zipName;
 		}

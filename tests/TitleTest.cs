@@ -105,7 +105,7 @@ public class TitleTest
 		using (Game game = new Game())
 		{
 			string home = Path.Combine(game.Folder, "home");
-			Directory.CreateDirectory(home);
+			Directory.CreateDirectory(Path.Combine(home, "Desktop"));
 			game.Environment["HOME"] = home;
 			game.Environment["PIRATE_CONFIG_DIR"] = Path.Combine(game.Folder, "config");
 			string output = game.Run(StoryTest.Title + "key LeftControl+LeftShift+F6\nwait 1\ndump\nkey LeftControl+LeftShift+F6\nwait 1\ndump\n"
@@ -114,7 +114,7 @@ public class TitleTest
 			string[] dumps = StoryTest.Dumps(output);
 			Assert.StartsWith("ScreenTitle, time 6.29", dumps[1]);	// a second at a quarter of the speed
 			Assert.StartsWith("ScreenTitle, time 7.33", dumps[2]);
-			string zip = Directory.GetFiles(home, "*.zip").Single();
+			string zip = Directory.GetFiles(Path.Combine(home, "Desktop"), "*.zip").Single();
 			Assert.Contains("ZIP saved to your Desktop using name:\n\n" + zip, dumps[3]);
 			Assert.DoesNotContain("ZIP", dumps[4]);
 			Assert.Contains("OpenURL: market://search?q=pub:\"Norvitia Games\"", output);

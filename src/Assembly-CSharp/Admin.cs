@@ -789,7 +789,7 @@ public class Admin
 
     public static void ShowCurrentScene()
     {
-        if (CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
+        if (CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
             ((HoScene)(CurrentScene)).ShowScene(GetStoryHiddenObjectScene(CurrentHoScene));
         else
             CurrentScene.Show();
@@ -908,7 +908,7 @@ public class Admin
     public static void StartJustFadeIn()
     {
         HasSetNextScene = true;
-        if (CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
+        if (CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
             FadeType = Globals.FADE_TYPE.HOSCENE;
         else
             FadeType = Globals.FADE_TYPE.SCENE;
@@ -953,7 +953,7 @@ public class Admin
         if (IsArcadeMode)
             return;
 
-        if (CurrentScene != null && CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
+        if (CurrentScene != null && CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
         {
             HoScene curHoScene = ((HoScene)CurrentScene);
             if (curHoScene != null)
@@ -1016,7 +1016,7 @@ public class Admin
     {
         foreach (Scene curScene in OpenScenes)
         {
-            if (curScene.name == sceneName && curScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
+            if (curScene.name == sceneName && curScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
                 return (HoScene)curScene;
         }
         return null;
@@ -1114,7 +1114,7 @@ public class Admin
         EZAnimator.instance.EndAll();
 
         // Reset HoScene rotation if on one
-        if (HintStored && CurrentScene != null && CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
+        if (HintStored && CurrentScene != null && CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
         {
             HoScene curHoScene = ((HoScene)CurrentScene);
             iTween.Stop(curHoScene.goHintMask);
@@ -1178,7 +1178,7 @@ public class Admin
         Rect boundingBox = new Rect(pos.x - Minigame6Piece.WIDTH / 2 * Globals.SCALE_DOWN, pos.y - Minigame6Piece.HEIGHT / 2 * Globals.SCALE_DOWN,
             Minigame6Piece.WIDTH * Globals.SCALE_DOWN, Minigame6Piece.HEIGHT * Globals.SCALE_DOWN);
 
-        return boundingBox.Contains(new Vector3(Input.mousePosition.x, Input.mousePosition.y));
+        return boundingBox.Contains(Input.mousePosition);
     }
 
 
@@ -1204,7 +1204,7 @@ public class Admin
     {
         foreach (Scene curScene in OpenScenes)
         {
-            if (curScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
+            if (curScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
             {
                 HoScene curHoScene = (HoScene)curScene;
                 curHoScene.UnloadGraphics();
@@ -1475,7 +1475,7 @@ public class Admin
 			Scene.SCENE_TYPE type = (Scene.SCENE_TYPE)(int.Parse(sr.ReadLine()));
 			switch (type)
 			{
-				case Scene.SCENE_TYPE.HIDDENOBJECT:					
+				case Scene.SCENE_TYPE.HIDDEN_OBJECT:					
 					HoScene curHoScene = new HoScene();
 
                     if (onlyLoadScenes)
@@ -1539,7 +1539,7 @@ public class Admin
 				curHoScene.Open = true;
 		}
 
-        if (CurrentScene != null && CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
+        if (CurrentScene != null && CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
         {
             SetHoScene(CurrentHoScene);
         }

@@ -61,11 +61,6 @@ public class Timer
 
     public float GetPercentage()
     {
-        if (Finished == true || GetCurrentPhaseLength() <= 0f)
-        {
-            return 1f;
-        }
-
         return Math.Min(ElapsedTime / GetCurrentPhaseLength(), 1f);
     }
 

@@ -6,10 +6,8 @@ public class AnimateRotation : EZAnimation
 	public static AnimateRotation Do(GameObject go, ANIM_MODE mode, Vector3 dest, Interpolator interp, float duration, float delay = 0f, CompletionDelegate startDel = null, CompletionDelegate del = null)
 	{
 		AnimateRotation anim = new AnimateRotation();
-		anim.trans = go.transform;
-		anim.vStart = go.transform.localEulerAngles;
-		anim.vEnd = mode == ANIM_MODE.By ? anim.vStart + dest : dest;
-		anim.Begin(go, mode, interp, duration, delay, startDel, del);
+		Vector3 start = go.transform.localEulerAngles;
+		anim.Begin(go, start, mode == ANIM_MODE.By ? start + dest : dest, mode, interp, duration, delay, startDel, del);
 		return anim;
 	}
 

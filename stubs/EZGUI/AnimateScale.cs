@@ -6,10 +6,7 @@ public class AnimateScale : EZAnimation
 	public static AnimateScale Do(GameObject go, ANIM_MODE mode, Vector3 begin, Vector3 dest, Interpolator interp, float duration, float delay = 0f, CompletionDelegate startDel = null, CompletionDelegate del = null)
 	{
 		AnimateScale anim = new AnimateScale();
-		anim.trans = go.transform;
-		anim.vStart = begin;
-		anim.vEnd = dest;
-		anim.Begin(go, mode, interp, duration, delay, startDel, del);
+		anim.Begin(go, begin, dest, mode, interp, duration, delay, startDel, del);
 		return anim;
 	}
 

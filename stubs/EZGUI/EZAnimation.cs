@@ -50,6 +50,15 @@ public abstract class EZAnimation
 		EZAnimator.instance.Add(this);
 	}
 
+	// the transform animations: the object's transform from begin to dest
+	protected void Begin(GameObject go, Vector3 begin, Vector3 dest, ANIM_MODE m, Interpolator i, float dur, float del, CompletionDelegate startDelegate, CompletionDelegate endDelegate)
+	{
+		trans = go.transform;
+		vStart = begin;
+		vEnd = dest;
+		Begin(go, m, i, dur, del, startDelegate, endDelegate);
+	}
+
 	internal void Step(float dt)
 	{
 		if (!subject)
@@ -115,8 +124,6 @@ public abstract class EZAnimation
 
 	public void rotationTo(Vector3 angles, float dur)
 	{
-		vStart = trans.localEulerAngles;
-		vEnd = angles;
-		Begin(trans.gameObject, ANIM_MODE.To, linear, dur, 0f, null, null);
+		Begin(trans.gameObject, trans.localEulerAngles, angles, ANIM_MODE.To, linear, dur, 0f, null, null);
 	}
 }

@@ -12,12 +12,7 @@ public class EZAnimator : MonoBehaviour
 		get
 		{
 			if (s_instance == null)
-			{
-				GameObject go = new GameObject();
-				go.name = "EZAnimator";
-				DontDestroyOnLoad(go);
-				s_instance = (EZAnimator)go.AddComponent(typeof(EZAnimator));
-			}
+				s_instance = Engine.Singleton<EZAnimator>();
 			return s_instance;
 		}
 	}

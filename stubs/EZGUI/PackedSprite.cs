@@ -1,23 +1,17 @@
 // Stand-in for EZGUI's PackedSprite: an atlas sprite that can play an animation and be cut off at the top.
 public class PackedSprite : SpriteRoot
 {
-	// how much of the sprite is cut off from the top (0 to 1)
-	public float truncateTop;
-	// the animation playing, -1 when none
-	public int playingAnim = -1;
-
+	// cuts off that part (0 to 1) of the sprite's top; the stand-in draws nothing
 	public void TruncateTop(float pct)
 	{
-		truncateTop = pct;
 	}
 
+	// plays or stops the sprite's frame animation; the stand-in draws nothing
 	public void PlayAnim(int index)
 	{
-		playingAnim = index;
 	}
 
 	public void StopAnim()
 	{
-		playingAnim = -1;
 	}
 }

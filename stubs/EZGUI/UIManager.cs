@@ -16,12 +16,7 @@ public class UIManager : MonoBehaviour
 		get
 		{
 			if (s_instance == null)
-			{
-				GameObject go = new GameObject();
-				go.name = "UIManager";
-				DontDestroyOnLoad(go);
-				s_instance = (UIManager)go.AddComponent(typeof(UIManager));
-			}
+				s_instance = Engine.Singleton<UIManager>();
 			return s_instance;
 		}
 	}

@@ -1,15 +1,13 @@
-// Stand-in for EZGUI's UIPanel: a panel of controls, shown or hidden by its transitions. Hiding turns off what is
-// on in the panel; showing turns back on only that, so controls the game turned off stay off.
+// Stand-in for EZGUI's UIPanel: a panel of controls, shown by its transition, hidden by its UIPanelManager. Hiding
+// turns off what is on in the panel; showing turns back on only that, so controls the game turned off stay off.
 using UnityEngine;
 
 public class UIPanel : MonoBehaviour
 {
+	// the game only brings panels in this way
 	public void StartTransition(UIPanelManager.SHOW_MODE mode)
 	{
-		if (mode == UIPanelManager.SHOW_MODE.BringInForward || mode == UIPanelManager.SHOW_MODE.BringInBack)
-			Show(gameObject, true);
-		else
-			Hide(gameObject);
+		Show(gameObject, true);
 	}
 
 	internal static void Hide(GameObject go)

@@ -4,8 +4,8 @@ using UnityEngine;
 
 public class UIPanelManager : MonoBehaviour
 {
-	public enum MENU_DIRECTION { Forwards, Backwards, Auto }
-	public enum SHOW_MODE { BringInForward, BringInBack, DismissForward, DismissBack }
+	public enum MENU_DIRECTION { Forwards, Auto }
+	public enum SHOW_MODE { BringInForward }
 
 	public static UIPanelManager instance;
 

@@ -29,12 +29,7 @@ public class FingerGestures : MonoBehaviour
 		add
 		{
 			if (ticker == null)
-			{
-				GameObject go = new GameObject();
-				go.name = "FingerGestures";
-				DontDestroyOnLoad(go);
-				ticker = (FingerGestures)go.AddComponent(typeof(FingerGestures));
-			}
+				ticker = Engine.Singleton<FingerGestures>();
 			dragMove += value;
 		}
 		remove { dragMove -= value; }

@@ -23,8 +23,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
 			Engine.pendingLevel = levelName;
-			Engine.pendingLoad = new AsyncOperation();
-			return Engine.pendingLoad;
+			return new AsyncOperation();
 		}
 
 		public static void OpenURL(string url)

@@ -14,10 +14,6 @@ namespace UnityEngine
 			mainAsset = Load(data, name);
 		}
 
-		public AssetBundle()
-		{
-		}
-
 		internal static Object Load(byte[] data, string name)
 		{
 			string magic = data.Length >= 12 ? Encoding.ASCII.GetString(data, 0, 12) : string.Empty;

@@ -1,8 +1,7 @@
-// Stand-in for UnityEngine.AsyncOperation: returned by Application.LoadLevelAsync; done once the level is loaded.
+// Stand-in for UnityEngine.AsyncOperation: returned by Application.LoadLevelAsync (the game only keeps it).
 namespace UnityEngine
 {
 	public class AsyncOperation
 	{
-		public bool isDone { get; internal set; }
 	}
 }

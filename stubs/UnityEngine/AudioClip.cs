@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length { get; internal set; }
+		internal float length;
 
 		public bool isReadyToPlay { get { return true; } }
 

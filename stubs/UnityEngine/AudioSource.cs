@@ -2,7 +2,7 @@
 // Play until Stop/Pause, or until the clip's length has passed in game time when it does not loop.
 namespace UnityEngine
 {
-	public class AudioSource : Behaviour
+	public class AudioSource : Component
 	{
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;

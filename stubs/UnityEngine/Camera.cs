@@ -2,7 +2,7 @@
 // at z -10 by the runtime) doing the real screen <-> world arithmetic; main is the level's main camera.
 namespace UnityEngine
 {
-	public class Camera : Behaviour
+	public class Camera : Component
 	{
 		public float orthographicSize = 320f;
 

@@ -16,7 +16,7 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 
-		public static Color Lerp(Color from, Color to, float t)
+		internal static Color Lerp(Color from, Color to, float t)
 		{
 			t = Mathf.Clamp(t, 0f, 1f);
 			return new Color(from.r + (to.r - from.r) * t, from.g + (to.g - from.g) * t, from.b + (to.b - from.b) * t, from.a + (to.a - from.a) * t);

@@ -23,11 +23,6 @@ namespace UnityEngine
 			return gameObject.GetComponent(type);
 		}
 
-		public Component GetComponent(string type)
-		{
-			return gameObject.GetComponent(type);
-		}
-
 		// components of the given type on this object and its descendants, active objects only (as Unity's default)
 		public Component[] GetComponentsInChildren(Type type)
 		{

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Coroutine: a running iterator and what it waits for (next frame, WaitForSeconds of
-// game time, a WWW or AsyncOperation until done). The runtime resumes it each frame; it stops with its object.
+// game time, a WWW until done). The runtime resumes it each frame; it stops with its object.
 using System.Collections;
 
 namespace UnityEngine
@@ -20,14 +20,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				object wait = routine.Current;
-				WWW www = wait as WWW;
-				AsyncOperation op = wait as AsyncOperation;
-				if (www != null)
-					return www.isDone;
-				if (op != null)
-					return op.isDone;
-				return Time.time >= until;
+				WWW www = routine.Current as WWW;
+				return www != null ? www.isDone : Time.time >= until;
 			}
 		}
 

@@ -1,14 +1,8 @@
-// Stand-in for UnityEngine.DeviceOrientation: a mobile device's physical orientation.
+// Stand-in for UnityEngine.DeviceOrientation: a mobile device's physical orientation (the game keeps LandscapeLeft).
 namespace UnityEngine
 {
 	public enum DeviceOrientation
 	{
-		Unknown,
-		Portrait,
-		PortraitUpsideDown,
-		LandscapeLeft,
-		LandscapeRight,
-		FaceUp,
-		FaceDown
+		LandscapeLeft = 3
 	}
 }

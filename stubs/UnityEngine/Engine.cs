@@ -22,7 +22,6 @@ namespace UnityEngine
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static string pendingLevel;
-		internal static AsyncOperation pendingLoad;
 		internal static Camera mainCamera;
 		internal static bool quitCancelled;
 
@@ -83,9 +82,7 @@ namespace UnityEngine
 		public static void LoadLevel(string level)
 		{
 			Console.WriteLine("Level: " + level);
-			AsyncOperation load = pendingLoad;
 			pendingLevel = null;
-			pendingLoad = null;
 			foreach (GameObject go in objects.ToArray())
 				if (go.transform.parent == null && !go.keep)
 					DestroyNow(go);
@@ -103,12 +100,11 @@ namespace UnityEngine
 			toWake = null;
 			foreach (Component c in wake)
 				Wake(c);
-			if (load != null)
-				load.isDone = true;
 		}
 
 		// a new object in the scene with the named components (names that are no component type are skipped);
-		// an object holding a camera stands at z -10
+		// an object holding a camera stands at z -10, and ahead of the others: its scripts start first, so the
+		// scripts that look through the level's cameras in their Start find them set up
 		public static GameObject Place(string name, params string[] components)
 		{
 			GameObject go = new GameObject(name, true);
@@ -118,7 +114,11 @@ namespace UnityEngine
 				if (t != null)
 					go.AddComponent(t);
 				if (t == typeof(Camera))
+				{
 					go.transform.position = new Vector3(0f, 0f, -10f);
+					objects.Remove(go);
+					objects.Insert(0, go);
+				}
 			}
 			return go;
 		}
@@ -174,7 +174,8 @@ namespace UnityEngine
 			return go.components.ToArray();
 		}
 
-		// calls a method by name, private too (as an EZGUI button's method-to-invoke); false when there is none
+		// calls a method by name, private too (as an EZGUI button's method-to-invoke, iTween's oncomplete); false when
+		// there is none
 		public static bool Call(Object target, string method)
 		{
 			if (Method(target.GetType(), method) == null)
@@ -247,13 +248,20 @@ namespace UnityEngine
 
 		private static bool Live(Component c)
 		{
-			Behaviour b = c as Behaviour;
-			return !c.destroyed && c.gameObject.active && (b == null || b.enabled);
+			return !c.destroyed && c.gameObject.active;
 		}
 
 		internal static void Later(MonoBehaviour owner, string method, float time)
 		{
 			invokes.Add(new Delayed { owner = owner, method = method, time = time });
+		}
+
+		// a plug-in's singleton: the script on a new object of its name, kept across level loads
+		internal static T Singleton<T>() where T : Component
+		{
+			GameObject go = new GameObject(typeof(T).Name, true);
+			go.keep = true;
+			return (T)go.AddComponent(typeof(T));
 		}
 
 		internal static Component AddComponent(GameObject go, Type type)
@@ -275,8 +283,7 @@ namespace UnityEngine
 				return;
 			c.awoken = true;
 			Send(c, "Awake");
-			Behaviour b = c as Behaviour;
-			if (!c.destroyed && c.gameObject.active && (b == null || b.enabled))
+			if (Live(c))
 				Send(c, "OnEnable");
 		}
 
@@ -284,10 +291,9 @@ namespace UnityEngine
 		{
 			foreach (Component c in go.components.ToArray())
 			{
-				Behaviour b = c as Behaviour;
 				if (!c.awoken)
 					Wake(c);
-				else if (b == null || b.enabled)
+				else
 					Send(c, go.active ? "OnEnable" : "OnDisable");
 			}
 		}
@@ -302,14 +308,11 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		// Instantiate: a copy of the object tree, each component copied field by field (shallow), in the scene
+		// Instantiate (the game clones GameObjects only): a copy of the object tree, each component copied field by
+		// field (shallow), in the scene
 		internal static Object Clone(Object original)
 		{
-			if (original == null)
-				throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject go = original as GameObject;
-			if (go == null)
-				return original.Copy();
+			GameObject go = (GameObject)original;
 			GameObject clone = CloneTree(go, null);
 			clone.name = go.name + "(Clone)";
 			WakeTree(clone);
@@ -367,7 +370,7 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			if (c != null)
 			{
-				if (c.awoken && c.gameObject.active && (!(c is Behaviour) || ((Behaviour)c).enabled))
+				if (c.awoken && c.gameObject.active)
 					Send(c, "OnDisable");
 				c.destroyed = true;
 				c.gameObject.components.Remove(c);

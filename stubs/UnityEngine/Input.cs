@@ -39,7 +39,7 @@ namespace UnityEngine
 		public static void Type(string text) { typed += text; }
 
 		// called by the runtime at the start of every frame, after Time.Advance
-		public static void Latch()
+		internal static void Latch()
 		{
 			mouse = nextMouse;
 			buttons.CopyTo(lastButtons, 0);

@@ -35,8 +35,6 @@ namespace UnityEngine
 						foreach (string line in File.ReadAllLines(FilePath, Encoding.UTF8))
 						{
 							string[] parts = line.Split('\t');
-							if (parts.Length != 3)
-								continue;
 							string value = Unescape(parts[2]);
 							prefs[Unescape(parts[0])] = parts[1] == "i" ? (object)int.Parse(value) : value;
 						}

@@ -22,11 +22,6 @@ namespace UnityEngine
 			return Axis(0, 1, 0, y) * Axis(1, 0, 0, x) * Axis(0, 0, 1, z);
 		}
 
-		public static Quaternion Euler(Vector3 euler)
-		{
-			return Euler(euler.x, euler.y, euler.z);
-		}
-
 		private static Quaternion Axis(float ax, float ay, float az, float degrees)
 		{
 			double half = degrees * Math.PI / 360.0;
@@ -35,7 +30,7 @@ namespace UnityEngine
 		}
 
 		// degrees in [0, 360)
-		public Vector3 eulerAngles
+		internal Vector3 eulerAngles
 		{
 			get
 			{

@@ -1,12 +1,10 @@
-// Stand-in for UnityEngine.RuntimePlatform: what Application.platform reports (LinuxPlayer here).
+// Stand-in for UnityEngine.RuntimePlatform: what Application.platform reports (LinuxPlayer here), and the
+// platforms the game tests for.
 namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
 		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
 		LinuxPlayer = 13

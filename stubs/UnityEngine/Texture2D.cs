@@ -22,8 +22,6 @@ namespace UnityEngine
 		// block from the lower-left corner, row by row
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 		{
-			if (x < 0 || y < 0 || blockWidth < 0 || blockHeight < 0 || x + blockWidth > width || y + blockHeight > height)
-				throw new System.ArgumentException("Texture2D.GetPixels: block outside the texture");
 			Color[] pixels = new Color[blockWidth * blockHeight];
 			for (int i = 0; i < pixels.Length; i++)
 				pixels[i] = Color.white;

@@ -8,7 +8,7 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 
 		// called by the runtime at the start of every frame
-		public static void Advance()
+		internal static void Advance()
 		{
 			deltaTime = (1f / 30f) * timeScale;
 			time += deltaTime;

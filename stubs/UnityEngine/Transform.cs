@@ -13,7 +13,7 @@ namespace UnityEngine
 		internal List<Transform> children = new List<Transform>();
 		private Transform parentTransform;
 
-		public Vector3 localPosition;
+		internal Vector3 localPosition;
 		private Vector3 angles;
 
 		// read back within [0, 360), as Unity gives them from the rotation
@@ -22,7 +22,7 @@ namespace UnityEngine
 			get { return angles; }
 			set { angles = new Vector3((value.x % 360f + 360f) % 360f, (value.y % 360f + 360f) % 360f, (value.z % 360f + 360f) % 360f); }
 		}
-		public Vector3 localScale = new Vector3(1f, 1f, 1f);
+		internal Vector3 localScale = new Vector3(1f, 1f, 1f);
 
 		public Vector3 position
 		{
@@ -30,15 +30,9 @@ namespace UnityEngine
 			set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return localEulerAngles; }
-			set { localEulerAngles = value; }
-		}
-
 		public Quaternion rotation
 		{
-			get { return Quaternion.Euler(localEulerAngles); }
+			get { return Quaternion.Euler(angles.x, angles.y, angles.z); }
 			set { localEulerAngles = value.eulerAngles; }
 		}
 

@@ -56,7 +56,7 @@ namespace UnityEngine
 
 		public string error { get { return isDone ? failure : null; } }
 
-		public byte[] bytes { get { return isDone ? data : null; } }
+		internal byte[] bytes { get { return isDone ? data : null; } }
 
 		public string text
 		{

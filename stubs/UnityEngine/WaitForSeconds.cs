@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public sealed class WaitForSeconds
 	{
-		public readonly float seconds;
+		internal readonly float seconds;
 
 		public WaitForSeconds(float seconds)
 		{

@@ -1,9 +1,10 @@
 // Stand-in for iTween: each tween is an iTween component on the moved object, removed when the tween ends.
 // Moves (through a path's points in turn) or turns (local Euler angles) over "time" seconds with "easetype",
 // then calls "oncomplete" by name on the scripts of "oncompletetarget" (default: the moved object) that have it.
+// A new tween replaces the one of its kind (move or turn) running on the object.
 using System;
 using System.Collections;
-using System.Reflection;
+using System.Linq;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -46,16 +47,15 @@ public class iTween : MonoBehaviour
 	// removes the object's tweens where they are
 	public static void Stop(GameObject target)
 	{
-		foreach (iTween tween in target.transform.GetComponentsInChildren(typeof(iTween)))
-			if (tween.gameObject == target)
-			{
-				tween.enabled = false;
-				Destroy(tween);
-			}
+		foreach (iTween tween in target.components.OfType<iTween>().ToArray())
+			DestroyImmediate(tween);
 	}
 
 	static void Launch(GameObject target, Hashtable args, bool move, Vector3[] points)
 	{
+		foreach (iTween running in target.components.OfType<iTween>().ToArray())
+			if (running.move == move)
+				DestroyImmediate(running);
 		iTween tween = (iTween)target.AddComponent(typeof(iTween));
 		tween.args = args;
 		tween.move = move;
@@ -87,16 +87,11 @@ public class iTween : MonoBehaviour
 			transform.localEulerAngles = v;
 		if (p < 1f)
 			return;
-		enabled = false;
 		Destroy(this);
 		string method = (string)args["oncomplete"];
 		GameObject target = args.Contains("oncompletetarget") ? (GameObject)args["oncompletetarget"] : gameObject;
 		if (method != null)
-			foreach (Component c in target.transform.GetComponentsInChildren(typeof(MonoBehaviour)))
-			{
-				MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (c.gameObject == target && m != null)
-					m.Invoke(c, null);
-			}
+			foreach (Component c in target.components.ToArray())
+				Engine.Call(c, method);
 	}
 }

@@ -6,25 +6,16 @@ public class ChatUI : MonoBehaviour
 
     private void ButtonPrevious()
     {
-        if (gameChat != null)
-        {
-            gameChat.ButtonPrevious();
-        }
+        gameChat.ButtonPrevious();
     }
 
     private void ButtonNext()
     {
-        if (gameChat != null)
-        {
-            gameChat.ButtonNext();
-        }
+        gameChat.ButtonNext();
     }
 
     private void ButtonSkip()
     {
-        if (gameChat != null)
-        {
-            gameChat.CloseButton();
-        }
+        gameChat.CloseButton();
     }
 }

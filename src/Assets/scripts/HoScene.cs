@@ -3,25 +3,8 @@ using System.Collections;
 using System.IO;
 using UnityEngine;
 
-// A hidden object scene of a story screen: read from its scene file, played in ScreenGame (Admin.Update -> Logic)
-// and kept in the player's profile (Save/Load).
-//
-// Scene file "scenes/<name>" (asset bundle Resources/scenes/<name>.unity3d, XML read through XmlCore, tags lower case):
-//   <hoscene>
-//     <name/>                 the scene's name; first tag, so "//name" finds it
-//     <scenetype/>            normal | split | darktreasurecave | shadow | place | riddle
-//     <environmentmusic/>     (not played)
-//     <sky/>                  sky1..sky4 or empty, <skydirection/> left | right, <skyspeed/> pixels a second
-//     <particles><particle>HoSceneParticle.ToString()</particle>...</particles>
-//                             torch | candle | fireplace | flare | waterfountain at x, y; in a darktreasurecave
-//                             the torches are dark until clicked, and the scene stays dark until all are lit
-//     <objects><object>HiddenObject.ToString()</object>...</objects>
-//   </hoscene>
-// An object's description and oneitemlefttext are ids in objects.txt ("#" is the number of parts left), its riddle
-// an id in riddles.txt. The required objects, those without a groupid and one object of each groupid are played.
-// A part's x, y is its top left in the 660x600 picture (origin top left), full* its rectangle in the objects texture
-// (<name>-objects), mask* the rectangle and offset of the scenery drawn over it. A split picture has two alike halves:
-// a part drawn on one half is found on either.
+// A hidden object scene of a story screen: read from its scene file ("scenes/<name>", XML of HoSceneObject, its
+// HoSceneParticles and HiddenObjects), played in ScreenGame (Admin.Update -> Logic), kept in the profile (Save/Load).
 public class HoScene : Scene
 {
 	private const int HUD_OBJECTS = 4;
@@ -76,7 +59,7 @@ public class HoScene : Scene
 
 	public override void Create()
 	{
-		sceneType = SCENE_TYPE.HIDDENOBJECT;
+		sceneType = SCENE_TYPE.HIDDEN_OBJECT;
 		isHintMode = false;
 		placingHop = null;
 		victoryParticleTimer = null;
@@ -90,9 +73,7 @@ public class HoScene : Scene
 		xmlCore.Open();
 
 		hoSceneObject = new HoSceneObject();
-		hoSceneObject.Name = (string)xmlCore.GetXmlValue("name", string.Empty);
 		hoSceneObject.SceneType = (HoSceneObject.SCENE_TYPE)Enum.Parse(typeof(HoSceneObject.SCENE_TYPE), (string)xmlCore.GetXmlValue("scenetype", "normal"));
-		hoSceneObject.EnvironmentMusic = (string)xmlCore.GetXmlValue("environmentmusic", string.Empty);
 		hoSceneObject.Sky = (string)xmlCore.GetXmlValue("sky", string.Empty);
 		hoSceneObject.SkyDirection = (HoSceneObject.SKY_DIRECTION)Enum.Parse(typeof(HoSceneObject.SKY_DIRECTION), (string)xmlCore.GetXmlValue("skydirection", "left"));
 		hoSceneObject.SkySpeed = (int)xmlCore.GetXmlValue("skyspeed", 0);
@@ -166,7 +147,6 @@ public class HoScene : Scene
 				ho.Parts.Add(hop);
 				allParts.Add(hop);
 			}
-			ho.splitScreen = ho.Parts[0].splitScreen;
 			hiddenObjects.Add(ho);
 		}
 

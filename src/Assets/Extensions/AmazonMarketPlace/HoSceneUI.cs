@@ -152,7 +152,7 @@ public class HoSceneUI : MonoBehaviour
                 Admin.StoreHintValues();
                 EZAnimator.instance.EndAll();
 
-                if (Admin.HintStored && Admin.CurrentScene != null && Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
+                if (Admin.HintStored && Admin.CurrentScene != null && Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT)
                 {
                     hoScene.goHintArrow.transform.localEulerAngles = new Vector3(0, 0, Admin.HintArrowRotation);
                     hoScene.goHintMask.transform.localEulerAngles = new Vector3(0, 0, Admin.HintMaskRotation);

@@ -63,7 +63,7 @@ public class ScreenGame : MonoBehaviour {
 
     bool reloadPlayer = false;
 		foreach (Scene scene in Admin.OpenScenes) {
-			if (scene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT) {
+			if (scene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT) {
 				HoScene hoScene = (HoScene)scene;
 	      if (!hoScene.loadedScene) {
 	        hoScene.LoadScene("scenes/" + hoScene.name, hoScene.sceneWasLoaded);
@@ -113,7 +113,7 @@ public class ScreenGame : MonoBehaviour {
       Admin.LoadCurrentGameChat = string.Empty;
     }
 
-    if (Admin.CurrentScene != null && Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT) {
+    if (Admin.CurrentScene != null && Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDEN_OBJECT) {
 			HoScene hoScene = (HoScene)Admin.CurrentScene;
 			hoScene.SilentCheckCompletedScene();
       if (hoScene.hoSceneObject.SceneType == HoSceneObject.SCENE_TYPE.riddle) {

@@ -859,7 +859,6 @@ public class ScreenMinigame6 : MonoBehaviour
 		foreach(Minigame6Piece tempPiece in listPieces)
 		{
 			tempPiece.SetRotationOnObjects();
-
 			if(tempPiece.PieceOn == true)
 			{
 				if(tempPiece.gameObject != null)
