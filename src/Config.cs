@@ -84,7 +84,7 @@ public class Config
 		try
 		{
 			Save();
-			string zipName = Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.DesktopDirectory ), "PirateMysteries-config-" + DateTime.Now.ToString( "yyyyMMdd-HHmmss" ) + ".zip" );
+			string zipName = Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.DesktopDirectory, Environment.SpecialFolderOption.Create ), "PirateMysteries-config-" + DateTime.Now.ToString( "yyyyMMdd-HHmmss" ) + ".zip" );
 			new FastZip().CreateZip( zipName, GetConfigFolder(), true, null );
 			return zipName;
 		}

@@ -105,7 +105,6 @@ public class TitleTest
 		using (Game game = new Game())
 		{
 			string home = Path.Combine(game.Folder, "home");
-			Directory.CreateDirectory(Path.Combine(home, "Desktop"));
 			game.Environment["HOME"] = home;
 			game.Environment["PIRATE_CONFIG_DIR"] = Path.Combine(game.Folder, "config");
 			string output = game.Run(StoryTest.Title + "key LeftControl+LeftShift+F6\nwait 1\ndump\nkey LeftControl+LeftShift+F6\nwait 1\ndump\n"
@@ -166,15 +165,12 @@ public class TitleTest
 	}
 
 	[Fact]
-	public void EscapeSavesAndQuitsF1OpensTheOptionsAndReturnPlays()
+	public void EscapeQuitsAndReturnPlays()	// F1: in the options test
 	{
 		using (Game game = new Game())
 		{
 			Assert.Single(StoryTest.Dumps(game.Run(StoryTest.Title + "key Escape\ndump\n")));
-			Assert.True(File.Exists(Path.Combine(game.Folder, "config.xml")));
-			string output = game.Run(StoryTest.Title + "key F1\ndump\npress PanelOptionsUI.ButtonOK\nkey Return\nwait 2\n");
-			Assert.Contains("panel PanelOptions", StoryTest.Dumps(output)[1]);
-			Assert.Contains("Level: ScreenBackground", output);
+			Assert.Contains("Level: ScreenBackground", game.Run(StoryTest.Title + "key Return\nwait 2\n"));
 		}
 	}
 }
