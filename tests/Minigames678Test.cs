@@ -5,12 +5,6 @@ using Xunit;
 
 public class Minigames678Test
 {
-	// the warp to story screen N, then OK on the minigame's intro dialog (it fades out in 1 s)
-	static string Start(int screen)
-	{
-		return StoryTest.Warp(screen) + "wait 4\npress MessageBoxUI.ButtonOK\nwait 2\n";
-	}
-
 	[Fact]
 	public void LightLedToTheExitWithoutASoldierSolvesMinigame6()
 	{
@@ -18,7 +12,7 @@ public class Minigames678Test
 		// row 2 turned towards its soldier, row 3 to the exit: lit, but not won until row 2 is turned off the soldier
 		using (Game game = new Game())
 		{
-			string[] dumps = StoryTest.Dumps(game.Run(Start(10) + "click 261 320\nwait 0.3\ndump\n"
+			string[] dumps = StoryTest.Dumps(game.Run(MinigamesTest.Start(10) + "click 261 320\nwait 0.3\ndump\n"
 				+ "click 334 393\nclick 407 393\nclick 480 393\nclick 553 393\n"
 				+ "click 261 320\nwait 0.3\nclick 261 320\nclick 334 320\nclick 480 320\nwait 0.3\nclick 480 320\nhold 626 320 0.6\nclick 699 320\nwait 0.5\ndump\n"
 				+ "click 334 393\nwait 1\ndump\nwait 10\ndump\n"));
@@ -45,7 +39,7 @@ public class Minigames678Test
 		// all ten poured wrong (0.55, 0.45, 0.80): the reset message, Reset; then 0.30 + 0.05 + 0.05 must count as 0.40
 		using (Game game = new Game())
 		{
-			string[] dumps = StoryTest.Dumps(game.Run(Start(11)
+			string[] dumps = StoryTest.Dumps(game.Run(MinigamesTest.Start(11)
 				+ Pour(1, 1) + Pour(2, 1) + Pour(3, 2) + Pour(4, 2) + Pour(5, 2) + Pour(6, 2) + Pour(7, 3) + Pour(8, 3) + Pour(9, 3) + Pour(10, 3)
 				+ "wait 1\ndump\npress MessageBoxUI.ButtonOK\nwait 1\npress ScreenMinigame7.ButtonReset\nwait 1\ndump\n"
 				+ Pour(1, 1) + Pour(4, 1) + Pour(8, 1) + Pour(2, 2) + Pour(10, 2) + Pour(9, 2) + Pour(3, 2) + Pour(7, 3) + Pour(5, 3) + Pour(6, 3)
@@ -65,7 +59,7 @@ public class Minigames678Test
 		// the tiles' turns as the dump shows them (the same in both runs: the tests' random seed is fixed)
 		Dictionary<string, int> turns = new Dictionary<string, int>();
 		using (Game game = new Game())
-			foreach (Match m in Regex.Matches(StoryTest.Dumps(game.Run(Start(12) + "dump\n"))[1], @"(M8-\d\d) \((-?[\d.]+), (-?[\d.]+), [^)]*\)(?: rot (\d+))?"))
+			foreach (Match m in Regex.Matches(StoryTest.Dumps(game.Run(MinigamesTest.Start(12) + "dump\n"))[1], @"(M8-\d\d) \((-?[\d.]+), (-?[\d.]+), [^)]*\)(?: rot (\d+))?"))
 				turns["click " + (float.Parse(m.Groups[2].Value) + 480) + " " + (float.Parse(m.Groups[3].Value) + 320) + "\n"] = m.Groups[4].Success ? int.Parse(m.Groups[4].Value) / 90 : 0;
 		Assert.Equal(70, turns.Count);
 		// M8-01 turned one step too far (wrong), then three more; the others by rounds of one turn
@@ -76,7 +70,7 @@ public class Minigames678Test
 			commands += string.Concat(turns.Where(t => t.Value >= round).Select(t => t.Key)) + "wait 0.3\n";
 		using (Game game = new Game())
 		{
-			string[] dumps = StoryTest.Dumps(game.Run(Start(12) + commands + "dump\nwait 12\ndump\n"));
+			string[] dumps = StoryTest.Dumps(game.Run(MinigamesTest.Start(12) + commands + "dump\nwait 12\ndump\n"));
 			Assert.Contains("M8-01 (-282, 195, 4) rot 270", dumps[1]);
 			Assert.Contains("panel PanelVictory", dumps[2]);
 			Assert.Contains("  Image (0, 0, 0)", dumps[2]);

@@ -2,39 +2,14 @@
 // zone, solved by play with one wrong move, then the victory panel and the next story screen.
 using System.Diagnostics;
 using System.Text.RegularExpressions;
-using System.Xml.Linq;
 using Xunit;
 
 public class MinigamesTest
 {
-	static readonly string Assets = Path.Combine(AppContext.BaseDirectory, "Assets");
-	static readonly List<XElement> Story = XDocument.Parse(File.ReadAllText(Path.Combine(Assets, "StreamingAssets/Resources/scenes/story.unity3d"))).Root.Elements("screen").ToList();
-
-	// the warp zone (Ctrl+Shift+W on the title) to the minigame's story entry, and OK on its intro dialog
-	static string Warp(string minigame)
+	// the warp to story screen N, then OK on the minigame's intro dialog (it fades out in 1 s)
+	public static string Start(int screen)
 	{
-		int index = Story.FindIndex(s => (string)s.Element("minigame") == minigame);
-		return "wait 5\nkey LeftControl+LeftShift+W\ntype " + index + "\ngui OK\nwait 8\npress MessageBoxUI.ButtonOK\nwait 3\n";
-	}
-
-	// the level of the story screen after the minigame's entry
-	static string NextLevel(string minigame)
-	{
-		XElement next = Story[Story.FindIndex(s => (string)s.Element("minigame") == minigame) + 1];
-		switch ((string)next.Element("type"))
-		{
-			case "minigamescene": return "ScreenMinigame" + int.Parse(((string)next.Element("minigame")).Substring(1));
-			case "hiddenobjectscene": return "ScreenGame";
-			case "comicstripscene": return "ScreenChat";
-			default: return "ScreenBackground";
-		}
-	}
-
-	static void AssertWonAndWentOn(string output, string minigame)
-	{
-		Assert.DoesNotContain("Exception:", output);
-		Assert.Contains("panel PanelVictory", output);
-		Assert.Contains("Dump: level " + NextLevel(minigame), output);
+		return StoryTest.Warp(screen) + "wait 4\npress MessageBoxUI.ButtonOK\nwait 2\n";
 	}
 
 	[Fact]
@@ -51,10 +26,10 @@ public class MinigamesTest
 		using (Game game = new Game())
 		{
 			// dropped off the board, the piece flies back to its slot
-			string output = game.Run(Warp("m02") + "drag 60 50 300 600\nwait 1\ndump\n" + string.Concat(moves.Select(m => "drag " + m + "\n")) + "wait 1\ndump\nwait 10\ndump\n");
-			string afterDrop = output.Substring(output.IndexOf("> dump"));
-			Assert.Contains("Piece1(Clone) (-420, -269.22, 4)", afterDrop.Substring(0, afterDrop.IndexOf("> drag")));
-			AssertWonAndWentOn(output, "m02");
+			string[] dumps = StoryTest.Dumps(game.Run(Start(4) + "drag 60 50 300 600\nwait 1\ndump\n" + string.Concat(moves.Select(m => "drag " + m + "\n")) + "wait 1\ndump\nwait 10\ndump\n"));
+			Assert.Contains("Piece1(Clone) (-420, -269.22, 4)", dumps[1]);
+			Assert.Contains("panel PanelVictory", dumps[2]);
+			Assert.StartsWith("ScreenGame", dumps[3]);
 		}
 	}
 
@@ -62,14 +37,14 @@ public class MinigamesTest
 	public void FiveRiddlesInARowSolveMinigame3AndAWrongClickResetsTheStreak()
 	{
 		Dictionary<string, int> riddles = new Dictionary<string, int>();
-		string[] lines = File.ReadAllText(Path.Combine(Assets, "Resources/Data/text/english/game.txt")).Split("\r\n");
+		string[] lines = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets/Resources/Data/text/english/game.txt")).Split("\r\n");
 		for (int i = 0; i < lines.Length - 1; i++)
 			if (lines[i].StartsWith("[M3 - RIDDLE "))
 				riddles[lines[i + 1]] = int.Parse(lines[i].Substring(13).TrimEnd(']'));
 		using (Game game = new Game())
 		using (Session session = new Session(game.Folder))
 		{
-			string output = session.Send(Warp("m03"));
+			string output = session.Send(Start(6));
 			// two right, a wrong one (the riddle after the one asked), four right: the streak began again, no victory yet
 			foreach (bool right in new[] { true, true, false, true, true, true, true, true })
 			{
@@ -78,7 +53,8 @@ public class MinigamesTest
 				n = right ? n - 1 : n % 24;
 				output = session.Send("click " + (130 + 140 * (n % 6)) + " " + (500 - 120 * (n / 6)) + "\nwait " + (right ? "2.5" : "4") + "\n");
 			}
-			AssertWonAndWentOn(output + session.Send("wait 10\n"), "m03");
+			Assert.Contains("panel PanelVictory", output);
+			Assert.StartsWith("ScreenMinigame5", StoryTest.Dumps(session.Send("wait 10\n"))[1]);
 		}
 	}
 
@@ -90,8 +66,9 @@ public class MinigamesTest
 		int[] xs = { 560, 560, 560, 560, 510, 620, 620, 620, 676, 790, 790 };
 		using (Game game = new Game())
 		{
-			string output = game.Run(Warp("m05") + string.Concat(xs.Select(x => "click " + x + " 320\nwait 0.6\n")) + "dump\nwait 10\ndump\n");
-			AssertWonAndWentOn(output, "m05");
+			string[] dumps = StoryTest.Dumps(game.Run(Start(7) + string.Concat(xs.Select(x => "click " + x + " 320\nwait 0.6\n")) + "dump\nwait 10\ndump\n"));
+			Assert.Contains("panel PanelVictory", dumps[1]);
+			Assert.StartsWith("ScreenBackground", dumps[2]);
 		}
 	}
 

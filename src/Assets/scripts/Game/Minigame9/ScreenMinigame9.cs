@@ -276,7 +276,7 @@ public class ScreenMinigame9 : MonoBehaviour
 				Minigame9Piece pi = GetPiece( mouseOverObjectGlow.CurrentPieceID );
 				if( pi != null ) {
 					if( pi.gameObjectMO != null ) {
-						pi.gameObjectMO.active = true;
+						pi.gameObjectMO.active = false;
 					}
 					PackedSprite pipi = (PackedSprite)pi.gameObjectMO.GetComponent( "PackedSprite" );
 					pipi.SetColor( new Color( 1,1,1,1 ) );
