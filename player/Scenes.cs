@@ -80,6 +80,17 @@ static class Scenes
 						f.SetValue(chat, background);
 					}
 				break;
+			case "ScreenBackground":	// each card's objects in the group the screen shows for it; the credits scroll with GoEnding
+				ScreenBackground cards = (ScreenBackground)GameObject.Find(level).GetComponent(level);
+				foreach (System.Reflection.FieldInfo f in typeof(ScreenBackground).GetFields())
+					if (f.FieldType != typeof(Material))
+					{
+						string group = f.Name.StartsWith("SpriteIntro") || f.Name == "GoIntroSubtitleText" ? "GoIntroObjects/" : f.Name == "GoChapterText" || f.Name == "GoSubtitleText" ? "GoChapter/" : f.Name == "GoTextText" ? "GoText/" : string.Empty;
+						GameObject go = At(cards.transform, group + f.Name).gameObject;
+						f.SetValue(cards, f.FieldType == typeof(GameObject) ? (object)go : go.GetComponent(f.FieldType));
+					}
+				At(cards.transform, "GoEnding/PanelEnding");
+				break;
 			case "ScreenMinigame3":	// the 24 objects to pick, 6 x 4
 				for (int i = 0; i < 24; i++)
 					Engine.Place("Riddle" + (i + 1).ToString("00")).transform.position = new Vector3(140f * (i % 6) - 350f, 180f - 120f * (i / 6), 0f);

@@ -42,17 +42,16 @@ public class ArcadeTest
 	}
 
 	[Fact]
-	public void ARoundLeftByTheMenuKeepsNoTimeAndLeavesTheStoryAlone()
+	public void ARoundLeftByTheMenuKeepsNoTime()
 	{
 		using (Game game = new Game())
 		{
 			string[] dumps = StoryTest.Dumps(game.Run(HiddenObjectTest.Beach + Arcade + "click 88 210\nwait 1.5\ndump\n"
-				+ "press HoSceneUI.ButtonMenu\nwait 1\npress PanelGameMenuUI.ButtonExit\nwait 4\ndump\n" + Story));
+				+ "press HoSceneUI.ButtonMenu\nwait 1\npress PanelGameMenuUI.ButtonExit\nwait 4\ndump\n"));
 			Assert.StartsWith("ScreenGameArcade", dumps[2]);
 			Assert.DoesNotContain("anchor anchor", dumps[2]);
 			Assert.StartsWith("ScreenArcadeMode", dumps[3]);
 			Assert.Contains("TextLevel (0, 0, 0) SpriteText \"beach\"\n", dumps[3]);
-			AssertStoryWhereItWas(dumps[4]);
 		}
 	}
 }

@@ -14,11 +14,12 @@ public class HiddenObjectTest
 	public const string Miss = "click 600 560\n";
 
 	[Fact]
-	public void ClickingAnObjectFindsItAndAMissFindsNothing()
+	public void ClickingAnObjectFindsItAMissFindsNothingAndTooManyMissesLockClicks()
 	{
 		using (Game game = new Game())
 		{
-			string[] dumps = StoryTest.Dumps(game.Run(Beach + "dump\n" + Miss + "click 88 210\nwait 1.5\ndump\nclick 450 448\nwait 1.5\ndump\n"));
+			string[] dumps = StoryTest.Dumps(game.Run(Beach + "dump\n" + Miss + "click 88 210\nwait 3\ndump\n" + Miss + Miss + Miss + Miss + Miss
+				+ "click 450 448\nwait 2\ndump\nwait 1.5\nclick 450 448\nwait 1.5\ndump\n"));
 			Assert.Contains("anchor anchor (-392, -110", dumps[1]);
 			Assert.Contains("SpriteText \"Anchor\"", dumps[1]);
 			Assert.DoesNotContain("SpriteText \"Shell\"", dumps[1]);
@@ -27,21 +28,12 @@ public class HiddenObjectTest
 			Assert.DoesNotContain("SpriteText \"Anchor\"", dumps[2]);
 			Assert.Contains("SpriteText \"Shell\"", dumps[2]);
 			Assert.DoesNotContain("GameTooManyClicks", dumps[2]);
-			// the map's own dialog
-			Assert.Contains("\"A torn map! It shows the harbour.\"", dumps[3]);
-		}
-	}
-
-	[Fact]
-	public void TooManyMissesLockClicksForAWhile()
-	{
-		using (Game game = new Game())
-		{
-			string[] dumps = StoryTest.Dumps(game.Run(Beach + Miss + Miss + Miss + Miss + Miss + "click 88 210\nwait 2\ndump\nwait 1.5\nclick 88 210\nwait 1.5\ndump\n"));
-			Assert.Contains("GameTooManyClicks", dumps[1]);
-			Assert.Contains("anchor anchor", dumps[1]);
-			Assert.DoesNotContain("GameTooManyClicks", dumps[2]);
-			Assert.DoesNotContain("anchor anchor", dumps[2]);
+			// five misses: the map's click is ignored while the sign shows
+			Assert.Contains("GameTooManyClicks", dumps[3]);
+			Assert.Contains("map map", dumps[3]);
+			// then the map is found, with its own dialog
+			Assert.DoesNotContain("GameTooManyClicks", dumps[4]);
+			Assert.Contains("\"A torn map! It shows the harbour.\"", dumps[4]);
 		}
 	}
 
@@ -108,12 +100,18 @@ public class HiddenObjectTest
 		using (Game game = new Game())
 		{
 			game.Run(Beach + "click 88 210\nwait 1.5\nquit\n");
-			string[] dumps = StoryTest.Dumps(game.Run(StoryTest.Title + "press ScreenTitleUI.ButtonPlay\nwait 4\ndump\n"));
+			// then the rest, quitting while the map's dialog shows: the scene is not finished yet
+			string[] dumps = StoryTest.Dumps(game.Run(StoryTest.Title + "press ScreenTitleUI.ButtonPlay\nwait 4\ndump\n"
+				+ "click 266 124\nclick 536 304\nclick 182 480\nwait 1.5\nclick 350 202\nclick 450 448\nwait 2\nquit\n"));
 			Assert.Contains("HoScene beach", dumps[1]);
 			Assert.Contains("coins coin1", dumps[1]);
 			Assert.DoesNotContain("anchor anchor", dumps[1]);
 			Assert.DoesNotContain("SpriteText \"Anchor\"", dumps[1]);
 			Assert.DoesNotContain("PanelMessageBox", dumps[1]);
+			// the dialog again, closed: the victory and the scene's end, which opens the harbour
+			dumps = StoryTest.Dumps(game.Run(StoryTest.Title + "press ScreenTitleUI.ButtonPlay\nwait 4\nkey Return\nwait 2\ndump\nwait 4\ndump\n"));
+			Assert.Contains("panel PanelVictory", dumps[1]);
+			Assert.Contains("\"The harbour is open now.\"", dumps[2]);
 		}
 	}
 

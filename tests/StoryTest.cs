@@ -41,9 +41,12 @@ public class StoryTest
 			// closed: the first hidden-object screen with its start dialog, the HUD's buttons off until OK
 			Assert.StartsWith("ScreenGame", dumps[5]);
 			Assert.Contains("\"Father's boat is on the beach.\"", dumps[5]);
+			Assert.Contains("ImageCharacterMary(Clone) (-219.8, 0.2, -1)", dumps[5]);
 			Assert.Contains("ButtonHint (0, 0, 0) UIButton disabled", dumps[5]);
 			Assert.DoesNotContain("PanelMessageBox", dumps[6]);
 			Assert.Contains("ButtonHint (0, 0, 0) UIButton\n", dumps[6]);
+			// each screen autosaved, rotating the backups
+			Assert.Contains("player1-5.bak", File.ReadAllText(Path.Combine(game.Folder, "prefs.txt")));
 		}
 	}
 
@@ -63,12 +66,11 @@ public class StoryTest
 	}
 
 	[Fact]
-	public void EachScreenAutosavesAndPlayContinuesThereAfterAQuit()
+	public void PlayContinuesAtTheSavedScreenAfterAQuit()
 	{
 		using (Game game = new Game())
 		{
-			Assert.Contains("Level: ScreenChat", game.Run(Title + "press ScreenTitleUI.ButtonPlay\nwait 30\nkey Return\nwait 3\nquit\n"));
-			Assert.Contains("player1-2.bak", File.ReadAllText(Path.Combine(game.Folder, "prefs.txt")));
+			Assert.Contains("Level: ScreenChat", game.Run(Warp(2) + "quit\n"));
 
 			string output = game.Run(Title + "press ScreenTitleUI.ButtonPlay\nwait 4\ndump\n");
 			Assert.DoesNotContain("Level: ScreenBackground", output);

@@ -303,7 +303,6 @@ public class HoScene : Scene
 		Admin.SoundCore.PlayMusicList(Admin.CurrentStoryScreen.Music, false, SoundCore.MUSICLIST_WAIT);
 
 		UpdateNavigationButtons();
-		Admin.GlowNavigationArrows();
 		Admin.SetHintValues();
 		ReloadHintButton();
 	}
@@ -924,21 +923,19 @@ public class HoScene : Scene
 			Admin.CheckAllFinishedScenes(this);
 	}
 
+	// a finished scene is entered silently, its arrows glowing; one left between its last find and the end of its
+	// victory (saved unfinished) is not: Logic plays its victory and its end, which open the next scenes
 	public void SilentCheckCompletedScene()
 	{
-		if (!completedScene && GetNotFoundCount() == 0)
-		{
-			completedScene = true;
+		if (completedScene)
 			Admin.GlowNavigationArrows();
-			ReloadHintButton();
-		}
 	}
 
 	#endregion
 
 	#region Save and Load
 
-	// One line each: name, completedScene, hasShownStartDialog, hasShownStartChat, hasShownStartMinigame,
+	// One line each: name, completedScene (victory over), hasShownStartDialog, hasShownStartChat, hasShownStartMinigame,
 	// typeDarkTreasureCaveIsLit, the torches lit ("1"/"0" each), the number of played objects, then for each
 	// played object its name and its parts found ("1"/"0" each). A scene not read yet writes back what it loaded.
 	public override void Save(StringWriter sw)
@@ -965,7 +962,7 @@ public class HoScene : Scene
 		}
 
 		sw.WriteLine(name);
-		sw.WriteLine(completedScene.ToString());
+		sw.WriteLine((completedScene && victoryParticleTimer == null).ToString());
 		sw.WriteLine(hasShownStartDialog.ToString());
 		sw.WriteLine(hasShownStartChat.ToString());
 		sw.WriteLine(hasShownStartMinigame.ToString());
