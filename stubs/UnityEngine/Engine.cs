@@ -140,6 +140,8 @@ namespace UnityEngine
 					if (!prefab)
 						go.transform.SetParent(script.transform);
 					value = t == typeof(GameObject) ? (object)go : go.AddComponent(t);
+					if (value is AudioSource)	// the scene's sound: a blank clip of a second
+						((AudioSource)value).clip = new AudioClip { name = name, length = 1f };
 				}
 				else
 				{
