@@ -6,7 +6,7 @@ using Xunit;
 public class ArcadeTest
 {
 	public const string Arcade = "click 88 210\nwait 1.5\npress HoSceneUI.ButtonMenu\nwait 1\npress PanelGameMenuUI.ButtonExit\nwait 4\n"
-		+ "press ScreenTitleUI.ButtonArcadeMode\nwait 4\ndump\npress ScreenArcadeMode.ButtonPlay\nwait 3\n";
+		+ "press ScreenTitleUI.ButtonArcadeMode\nwait 4\ndump\npress MessageBoxUI.ButtonOK\nwait 1.5\npress ScreenArcadeMode.ButtonPlay\nwait 3\n";
 
 	// back to the title and Play: the story's beach, its anchor found
 	public const string Story = "press ScreenArcadeMode.ButtonBack\nwait 4\npress ScreenTitleUI.ButtonPlay\nwait 4\ndump\n";
@@ -28,6 +28,7 @@ public class ArcadeTest
 				+ "click 88 210\nclick 266 124\nclick 536 304\nclick 450 448\nclick 182 480\nwait 1.5\nclick 582 128\nclick 350 202\nwait 5\ndump\n"
 				+ "press MessageBoxUI.ButtonOK\nwait 4\ndump\n" + Story));
 			Assert.Contains("TextLevel (0, 0, 0) SpriteText \"beach\"\n", dumps[1]);
+			Assert.Contains("\"Play any scene again.\"", dumps[1]);
 			Assert.StartsWith("ScreenGameArcade", dumps[2]);
 			Assert.Contains("AnimParticleHint (-392, -110", dumps[2]);
 			Assert.Contains("\"Round complete!\"", dumps[3]);
@@ -36,8 +37,10 @@ public class ArcadeTest
 			Assert.NotEqual(string.Empty, best);
 			AssertStoryWhereItWas(dumps[5]);
 
-			// after a restart
-			Assert.Contains(best, StoryTest.Dumps(game.Run(StoryTest.Title + "press ScreenTitleUI.ButtonArcadeMode\nwait 4\ndump\n"))[1]);
+			// after a restart, without the first visit's dialog
+			string again = StoryTest.Dumps(game.Run(StoryTest.Title + "press ScreenTitleUI.ButtonArcadeMode\nwait 4\ndump\n"))[1];
+			Assert.Contains(best, again);
+			Assert.DoesNotContain("Play any scene again.", again);
 		}
 	}
 

@@ -31,7 +31,16 @@ public class ScreenArcadeMode : MonoBehaviour {
 
       page = Mathf.Max(0, Admin.ArcadeScenes.IndexOf(Admin.CurrentArcadeScene));
       ShowPage();
+
+      if (!Admin.ShownArcadeStartDialog) {
+        Admin.ShowDialog("arcade-s", false, false, string.Empty, 0f);
+        Admin.ShownArcadeStartDialog = true;
+      }
     }
+  }
+
+  private void Update() {
+    Admin.LogicDialogs();
   }
 
   private void ShowPage() {
