@@ -24,7 +24,8 @@ public class ArcadeTest
 	{
 		using (Game game = new Game())
 		{
-			string[] dumps = StoryTest.Dumps(game.Run(HiddenObjectTest.Beach + Arcade + HiddenObjectTest.Miss + "press HoSceneUI.ButtonHint\ngui Anchor\nwait 1\ndump\n"
+			string[] dumps = StoryTest.Dumps(game.Run(HiddenObjectTest.Beach + Arcade
+				+ "press HoSceneUI.ButtonMenu\nwait 30\npress PanelGameMenuUI.ButtonResume\nwait 1\n" + HiddenObjectTest.Miss + "press HoSceneUI.ButtonHint\ngui Anchor\nwait 1\ndump\n"
 				+ "click 88 210\nclick 266 124\nclick 536 304\nclick 450 448\nclick 182 480\nwait 1.5\nclick 582 128\nclick 350 202\nwait 5\ndump\n"
 				+ "press MessageBoxUI.ButtonOK\nwait 4\ndump\n" + Story));
 			Assert.Contains("TextLevel (0, 0, 0) SpriteText \"beach\"\n", dumps[1]);
@@ -32,9 +33,12 @@ public class ArcadeTest
 			Assert.StartsWith("ScreenGameArcade", dumps[2]);
 			Assert.Contains("AnimParticleHint (-392, -110", dumps[2]);
 			Assert.Contains("\"Round complete!\"", dumps[3]);
+			Assert.Contains("ParticleRoundDone(Clone)", dumps[3]);
+			Assert.Contains("SoundRoundDone (0, 0, 0) AudioSource playing", dumps[3]);
 			Assert.StartsWith("ScreenArcadeMode", dumps[4]);
 			string best = Regex.Match(dumps[4], "SpriteText \"beach [0-9]+s\"").Value;
-			Assert.NotEqual(string.Empty, best);
+			// the 30 s in the menu are not counted
+			Assert.InRange(int.Parse(Regex.Match(best, "[0-9]+").Value), 1, 29);
 			AssertStoryWhereItWas(dumps[5]);
 
 			// after a restart, without the first visit's dialog

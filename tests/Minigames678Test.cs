@@ -39,17 +39,20 @@ public class Minigames678Test
 		// all ten poured wrong (0.55, 0.45, 0.80): the reset message, Reset; then 0.30 + 0.05 + 0.05 must count as 0.40
 		using (Game game = new Game())
 		{
-			string[] dumps = StoryTest.Dumps(game.Run(MinigamesTest.Start(11)
+			string[] dumps = StoryTest.Dumps(game.Run(MinigamesTest.Start(11) + "press ScreenMinigame7.ButtonInstructions\nwait 1\npress MessageBoxUI.ButtonOK\nwait 2\ndump\n"
 				+ Pour(1, 1) + Pour(2, 1) + Pour(3, 2) + Pour(4, 2) + Pour(5, 2) + Pour(6, 2) + Pour(7, 3) + Pour(8, 3) + Pour(9, 3) + Pour(10, 3)
 				+ "wait 1\ndump\npress MessageBoxUI.ButtonOK\nwait 1\npress ScreenMinigame7.ButtonReset\nwait 1\ndump\n"
 				+ Pour(1, 1) + Pour(4, 1) + Pour(8, 1) + Pour(2, 2) + Pour(10, 2) + Pour(9, 2) + Pour(3, 2) + Pour(7, 3) + Pour(5, 3) + Pour(6, 3)
 				+ "wait 1\ndump\nwait 10\ndump\n"));
-			Assert.Contains("PanelMessageBox", dumps[1]);
-			Assert.Equal(3, Regex.Matches(dumps[1], " NotCorrect ").Count);
-			Assert.Contains("Small10 (420, -240, 5)", dumps[2]);
-			Assert.Contains("panel PanelVictory", dumps[3]);
-			Assert.Equal(3, Regex.Matches(dumps[3], " Correct ").Count);
-			Assert.StartsWith("ScreenMinigame8", dumps[4]);
+			// OK on the Instructions and on the reset message takes the dialog's backdrop away
+			Assert.Contains("BlackFadeObject (0, 0, 1) Sprite alpha 0\n", dumps[1]);
+			Assert.Contains("PanelMessageBox", dumps[2]);
+			Assert.Equal(3, Regex.Matches(dumps[2], " NotCorrect ").Count);
+			Assert.Contains("Small10 (420, -240, 5)", dumps[3]);
+			Assert.Contains("BlackFadeObject (0, 0, 1) Sprite alpha 0\n", dumps[3]);
+			Assert.Contains("panel PanelVictory", dumps[4]);
+			Assert.Equal(3, Regex.Matches(dumps[4], " Correct ").Count);
+			Assert.StartsWith("ScreenMinigame8", dumps[5]);
 		}
 	}
 

@@ -8,6 +8,6 @@ public class RegistrationTest
 	{
 		Assert.False(Globals.CheckRegistrationKey(string.Empty));
 		Assert.False(Globals.CheckRegistrationKey("AB54-1234-5678-9012"));
-		Assert.False(Globals.CheckRegistrationKey("KX54-0000-9900-0000"));
+		Assert.False(Globals.CheckRegistrationKey("KX54-0000-0099-0000"));
 	}
 }

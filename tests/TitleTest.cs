@@ -93,9 +93,11 @@ public class TitleTest
 			// a profile locked with its story complete is unlocked on the title, with a dialog
 			string prefs = Path.Combine(game.Folder, "prefs.txt");
 			File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("player1.dat\ts\tPlayer\\nTrue", "player1.dat\ts\tPlayer\\nFalse"));
-			string dump = StoryTest.Dumps(game.Run(StoryTest.Title + "dump\n"))[1];
-			Assert.Contains("\"Arcade mode is now unlocked.\"", dump);
-			Assert.Contains("ButtonArcadeMode (0, -60, 0) UIButton \"Arcade\"\n", dump);
+			string[] unlocked = StoryTest.Dumps(game.Run(StoryTest.Title + "dump\npress MessageBoxUI.ButtonOK\nwait 2\ndump\n"));
+			Assert.Contains("\"Arcade mode is now unlocked.\"", unlocked[1]);
+			Assert.Contains("ButtonArcadeMode (0, -60, 0) UIButton \"Arcade\"\n", unlocked[1]);
+			// OK takes the dialog's backdrop away
+			Assert.Contains("BlackFadeObject (0, 0, 1) Sprite alpha 0\n", unlocked[2]);
 		}
 	}
 

@@ -47,12 +47,15 @@ public class ArcadeHoScene
             return;
 
         if (!currentScene.completedScene)
-            roundTime += Time.deltaTime;
+            roundTime += Admin.IsShowingMenu ? 0f : Time.deltaTime;
         else if (currentScene.victoryParticleTimer == null)
         {
             roundDone = true;
             if (arcadeScene.BestTime == 0f || roundTime < arcadeScene.BestTime)
                 arcadeScene.BestTime = roundTime;
+
+            GameObject.Instantiate(Admin.ParticleRoundDone);
+            Admin.SoundCore.PlaySound(((ScreenGameArcade)GameObject.Find("ScreenGameArcade").GetComponent("ScreenGameArcade")).SoundRoundDone);
 
             currentGameDialog = new GameDialog();
             currentGameDialog.Show("arcade-finished", string.Empty, 0f);
