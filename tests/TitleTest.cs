@@ -127,23 +127,32 @@ public class TitleTest
 	[Fact]
 	public void PromoFeedIsReadFromTheFourthVisitAndRecordedOnce()
 	{
-		// the feed: any request through the proxy gets one message
+		// the feed: any request through the proxy gets one message, once replies are let through
 		TcpListener feed = new TcpListener(IPAddress.Loopback, 0);
 		feed.Start();
 		List<string> requests = new List<string>();
+		ManualResetEventSlim reply = new ManualResetEventSlim(true);
 		Task.Run(() =>
 		{
 			while (true)
-				using (TcpClient client = feed.AcceptTcpClient())
-				using (StreamReader reader = new StreamReader(client.GetStream()))
+			{
+				TcpClient client = feed.AcceptTcpClient();
+				Task.Run(() =>
 				{
-					requests.Add(reader.ReadLine());
-					while (reader.ReadLine() != string.Empty)
+					using (client)
+					using (StreamReader reader = new StreamReader(client.GetStream()))
 					{
+						lock (requests)
+							requests.Add(reader.ReadLine());
+						while (reader.ReadLine() != string.Empty)
+						{
+						}
+						reply.Wait();
+						string message = "spring-sale\nSpring sale\nHalf price!\nhttp://sale.example/\n";
+						client.GetStream().Write(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + message.Length + "\r\n\r\n" + message));
 					}
-					string message = "spring-sale\nSpring sale\nHalf price!\nhttp://sale.example/\n";
-					client.GetStream().Write(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + message.Length + "\r\n\r\n" + message));
-				}
+				});
+			}
 		});
 		using (Game game = new Game())
 		{
@@ -162,6 +171,11 @@ public class TitleTest
 			game.Run(StoryTest.Title + "wait 20\n");
 			Assert.Equal(2, requests.Count);
 			Assert.Contains("AlreadyShownPromos\ts\t|spring-sale\nLastShownPromoUsage\ts\t0\n", File.ReadAllText(prefs));
+			// back at the title while the download is still pending: no second download
+			reply.Reset();
+			StoryTest.Dumps(game.Run(HiddenObjectTest.Beach + "press HoSceneUI.ButtonMenu\nwait 1\npress PanelGameMenuUI.ButtonExit\nwait 4\ndump\n"));
+			Assert.Equal(3, requests.Count);
+			reply.Set();
 		}
 		feed.Stop();
 	}

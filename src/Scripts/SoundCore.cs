@@ -32,6 +32,7 @@ public class SoundCore : MonoBehaviour
     private Timer FadeMusicTimer = null;
 
     private AudioSource FadeToMusic = null;
+    private AudioClip FadeToClip = null;
     private float FadeMusicOriginalVolume = 0f;
 
     public AudioSource MusicSource = null;
@@ -230,6 +231,7 @@ public class SoundCore : MonoBehaviour
 
                             if (CurrentAudioMusic == null || (CurrentAudioMusic != null && CurrentAudioMusic.isPlaying == false))  //no gameobject object or music has stopped playing
                             {
+                                UnloadAsset("Sound/Music/" + MusicList[MusicListIndex] + ".unity3d");
                                 MusicListIndex++;
 
                                 if (MusicListIndex >= MusicList.Count) //wrap around
@@ -275,6 +277,10 @@ public class SoundCore : MonoBehaviour
                         CurrentAudioMusic.Stop();
                     }
                     CurrentAudioMusic = null;
+                    if (FadeToMusic != null)
+                    {
+                        FadeToMusic.clip = FadeToClip;
+                    }
                     PlayMusicFile(FadeToMusic);
                 }
             }
@@ -353,7 +359,7 @@ public class SoundCore : MonoBehaviour
 
     public void LoadedMusic()
     {
-        MusicSource.clip = (AudioClip)Admin.GetAssetBundle(LoadingAudioMusicFile).assetBundle.mainAsset;
+        AudioClip loadedClip = (AudioClip)Admin.GetAssetBundle(LoadingAudioMusicFile).assetBundle.mainAsset;
         if (MusicSource != null)
         {
             MusicSource.loop = LoadingLoop;
@@ -367,20 +373,27 @@ public class SoundCore : MonoBehaviour
                 FadeMusicTimer.Start();
 
                 FadeToMusic = MusicSource;
+                FadeToClip = loadedClip;
 
                 FadeMusicOriginalVolume = CurrentAudioMusic.volume;
             }
             else
             {
+                MusicSource.clip = loadedClip;
                 PlayMusicFile(MusicSource);
             }
         }
         else
         {
-            CurrentAudioMusicFile = LoadingAudioMusicFile;
+            if (CurrentAudioMusicFile != LoadingAudioMusicFile)
+            {
+                UnloadAsset(CurrentAudioMusicFile);
+            }
+            MusicSource.clip = loadedClip;
 
             PlayMusicFile(MusicSource);
         }
+        CurrentAudioMusicFile = LoadingAudioMusicFile;
         if (Config.MusicOn == false && CurrentAudioMusic != null)
         {
             CurrentAudioMusic.Stop();
@@ -521,10 +534,10 @@ public class SoundCore : MonoBehaviour
 
         foreach (KeyValuePair<string, WWW> kvp in Admin.AssetBundleWwws)
         {
-            if (kvp.Key == file)
+            if (kvp.Key == file.ToLower())
             {
                 kvp.Value.assetBundle.Unload(true);
-                Admin.AssetBundleWwws.Remove(file);
+                Admin.AssetBundleWwws.Remove(kvp.Key);
                 break;
             }
         }

@@ -158,7 +158,7 @@ public class XmlCore
                 if (defaultValue.GetType() == typeof(Boolean[]))
                 {
                     int upperBound = ((Boolean[])defaultValue).GetUpperBound(0) + 1;
-                    newValue = new Boolean[upperBound];
+                    newValue = ((Boolean[])defaultValue).Clone();
 
                     fieldNode = root.SelectSingleNode("//" + fieldName.ToLower());
                     if (fieldNode != null)
@@ -204,6 +204,14 @@ public class XmlCore
                     if (fieldNode != null)
                     {
                         fieldNode.InnerText = ((Int32)theValue).ToString();
+                    }
+                }
+                if (theValue.GetType() == typeof(Single))
+                {
+                    fieldNode = root.SelectSingleNode("//" + fieldName.ToLower());
+                    if (fieldNode != null)
+                    {
+                        fieldNode.InnerText = ((Single)theValue).ToString();
                     }
                 }
                 if (theValue.GetType() == typeof(String))
@@ -309,7 +317,7 @@ public class XmlCore
             {
                 if (File.Exists(fileName) == false)   //neither is loaded, we are writing a file
                 {
-                    LoadXmlPreset();
+                    document.LoadXml(xmlPreset);
                 }
                 else
                 {

@@ -62,7 +62,7 @@ public class NorvitiaNetwork : MonoBehaviour
         counter++;
         PlayerPrefs.SetInt(PROMOUSAGE_KEY, counter);
 
-        if (counter >= PROMO_COUNT)
+        if (counter >= PROMO_COUNT && downloadingFile == null)
         {
             long lastShown = long.Parse(PlayerPrefs.GetString(LASTSHOWN_PROMOUSAGE_KEY, "-1"));
             if (lastShown != -1)
@@ -97,7 +97,7 @@ public class NorvitiaNetwork : MonoBehaviour
                 // Get AlreadyShown text
                 string alreadyShown = PlayerPrefs.GetString(ALREADYSHOWN_KEY);
                 string unique = lines[0].ToLower();
-                if (!alreadyShown.Contains(unique))
+                if (!(alreadyShown + "|").Contains("|" + unique + "|"))
                 {
                     openUrl = lines[3];
                     ShowMessageBoxYesNo(lines[1], lines[2]);
