@@ -82,7 +82,9 @@ public class Minigame6Piece
 		{
 			Rotation = 0;
 
+			animateRotation.Clear();
 			animateRotation = null;
+			SetRotationOnObjects();
 		}
 	}
 	

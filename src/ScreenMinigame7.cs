@@ -664,7 +664,7 @@ public class ScreenMinigame7 : MonoBehaviour
 	{
 		UIPanelManager panelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
 		
-		if (finishedTimer == null && panelManager.CurrentPanel != null)
+		if (finishedTimer != null || panelManager.CurrentPanel != null)
 			return;
 		
 		if (Admin.CurrentGameDialog != null)
@@ -715,6 +715,8 @@ public class ScreenMinigame7 : MonoBehaviour
 		}
 		
 		draggingSmallGlass = null;
+		bigGlassIncreaseTimer = null;
+		bigGlassIncreaseValue = 0;
 		
 		Admin.SoundCore.PlaySound(Admin.SoundCore.SoundReset);
 	}

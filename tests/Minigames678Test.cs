@@ -17,6 +17,7 @@ public class Minigames678Test
 				+ "click 261 320\nwait 0.3\nclick 261 320\nclick 334 320\nclick 480 320\nwait 0.3\nclick 480 320\nhold 626 320 0.6\nclick 699 320\nwait 0.5\ndump\n"
 				+ "click 334 393\nwait 1\ndump\nwait 10\ndump\n"));
 			Assert.Contains("M6-04-SoldierOn", dumps[1]);
+			Assert.Contains("M6-03-02On (-218.5, -0.22, 3.5)\n    M6-03-02OnMO (", dumps[1]);	// the pointer rests on it: it glows
 			Assert.Contains("panel none", dumps[2]);
 			Assert.Contains("M6-00-ExitOn", dumps[2]);
 			Assert.Contains("M6-52-SoldierOn", dumps[2]);
@@ -74,7 +75,7 @@ public class Minigames678Test
 		using (Game game = new Game())
 		{
 			string[] dumps = StoryTest.Dumps(game.Run(MinigamesTest.Start(12) + commands + "dump\nwait 12\ndump\n"));
-			Assert.Contains("M8-01 (-282, 195, 4) rot 270", dumps[1]);
+			Assert.Contains("M8-01 (-282, 195, 4) rot 270\n    TileMO (", dumps[1]);	// the pointer rests on it: it glows
 			Assert.Contains("panel PanelVictory", dumps[2]);
 			Assert.Contains("  Image (0, 0, 0)", dumps[2]);
 			Assert.DoesNotContain("M8-", dumps[2]);

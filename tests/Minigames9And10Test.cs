@@ -16,7 +16,7 @@ public class Minigames9And10Test
 		{
 			string[] dumps = StoryTest.Dumps(game.Run(MinigamesTest.Start(13) + "click 626 535\nwait 1\ndump\n" + moves + "dump\nwait 10\ndump\n"));
 			Assert.StartsWith("ScreenMinigame9", dumps[1]);
-			Assert.Contains("M9-01 (146, 215.78, 3)", dumps[1]);
+			Assert.Contains("M9-01 (146, 215.78, 3)\n    TileMO (", dumps[1]);	// the pointer rests on it: it glows
 			Assert.Contains("panel PanelVictory", dumps[2]);
 			Assert.Contains("M9-01 (-190, -165.22, 3)", dumps[2]);
 			Assert.StartsWith("ScreenMinigame10", dumps[3]);

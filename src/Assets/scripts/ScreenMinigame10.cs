@@ -594,7 +594,7 @@ public class ScreenMinigame10 : MonoBehaviour
 	private void ButtonMenu()
 	{
         UIPanelManager pm = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent(typeof(UIPanelManager));
-        if (finishedTimer == null && pm.CurrentPanel != null)
+        if (finishedTimer != null || pm.CurrentPanel != null)
 		{
 			return;
 		}

@@ -289,6 +289,12 @@ using UnityEngine;
 	 	private void CompleteMinigame()
 	 	{
 			draggingPiece = null;
+			if( flyAnimation != null )
+			{
+				flyAnimation.End();
+				flyAnimation = null;
+				flyingPiece = null;
+			}
 			
 			//fix the places
 			foreach( MiniGame2Piece piece in piecesList )
@@ -900,6 +906,7 @@ using UnityEngine;
 				//fade not done
 				if( parentScript.CurrentPanel != null ) return;
 			}
+			else return;
 			
 			if( Admin.CurrentGameDialog != null ) return;
 			

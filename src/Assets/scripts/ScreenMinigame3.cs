@@ -297,6 +297,7 @@ public class ScreenMinigame3 : MonoBehaviour
             if (mouseOverObjectGlow == null)
             {
                 mouseOverObjectGlow = mouseOverObject;
+                mouseOverObjectGlow.glowGameObject.active = true;
                 PackedSprite ps = (PackedSprite)mouseOverObjectGlow.glowGameObject.GetComponent("PackedSprite");
                 ps.SetColor(new Color(1.0f, 1.0f, 1.0f, 1.0f));
             }
@@ -477,9 +478,9 @@ public class ScreenMinigame3 : MonoBehaviour
     private void ButtonMenu()
     {
         UIPanelManager uiPanelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
-        if ((this.rotateTimer == null)
-            && (this.finishedTimer == null)
-            && (uiPanelManager.CurrentPanel != null))
+        if ((this.finishedTimer != null)
+            || ((this.rotateTimer == null)
+            && (uiPanelManager.CurrentPanel != null)))
         {
             return;
         }

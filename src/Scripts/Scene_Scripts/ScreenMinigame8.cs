@@ -214,7 +214,7 @@ public class ScreenMinigame8 : MonoBehaviour {
                 mouseOverObjectGlow = mouseOverObject;
 
                 if (mouseOverObjectGlow.gameObjectMO != null)
-                    mouseOverObjectGlow.gameObjectMO.active = false;
+                    mouseOverObjectGlow.gameObjectMO.active = true;
 
                 PackedSprite sprite = (PackedSprite)mouseOverObjectGlow.gameObjectMO.GetComponent("PackedSprite");
                 sprite.SetColor(new Color(1f, 1f, 1f, 1f));
@@ -258,7 +258,7 @@ public class ScreenMinigame8 : MonoBehaviour {
             else {
                 foreach (Minigame8Piece piece in listPieces) {
                     Vector3 vecRot = piece.gameObject.transform.localEulerAngles;
-                    if ((int)vecRot.z != 0) {
+                    if ((int)System.Math.Round(vecRot.z) % 360 != 0) {
                         finished = false;
                         break;
                     }
@@ -318,7 +318,7 @@ public class ScreenMinigame8 : MonoBehaviour {
         Instantiate(PrefabParticleMinigameFinished);
 
         foreach (Minigame8Piece piece in listPieces) {
-            piece.gameObject.active = false;
+            piece.gameObject.SetActiveRecursively(false);
         }
 
         Grid.active = false;
@@ -388,7 +388,7 @@ public class ScreenMinigame8 : MonoBehaviour {
 
     void ButtonMenu() {
         UIPanelManager panelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
-        if (finishedTimer == null && panelManager.CurrentPanel != null) {
+        if (finishedTimer != null || panelManager.CurrentPanel != null) {
             return;
         }
 

@@ -280,12 +280,12 @@ public class ScreenMinigame5 : MonoBehaviour
                 {
                     if (rotationInit == -1)
                     {
-                        rotationInit = (int)go.transform.localEulerAngles.z;
+                        rotationInit = (int)Math.Round(go.transform.localEulerAngles.z) % 360;
                     }
 
                     if ((int)go.transform.localEulerAngles.x != 0 || 
                         (int)go.transform.localEulerAngles.y != 0 || 
-                        (int)go.transform.localEulerAngles.z != rotationInit)
+                        (int)Math.Round(go.transform.localEulerAngles.z) % 360 != rotationInit)
                     {
                         goodRotation = false;
                         break;
@@ -407,7 +407,7 @@ public class ScreenMinigame5 : MonoBehaviour
     {
         UIPanelManager panelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
         // make sure we're not up
-        if (rotateTimer == null && finishedTimer == null && panelManager.CurrentPanel != null)
+        if (finishedTimer != null || (rotateTimer == null && panelManager.CurrentPanel != null))
         {
             return;
         }

@@ -190,6 +190,12 @@ public class ScreenMinigame9 : MonoBehaviour
 	// ok
 	void CompleteMinigame()
 	{		
+		if( movingObject != null ) {
+			iTween.Stop( movingObject );
+			((PackedSprite)movingObject.GetComponent( "PackedSprite" )).StopAnim();
+			movingObject = null;
+			moveEndPoint = null;
+		}
 		foreach( Minigame9Point p in listPoints ) {
 			p.CurrentPieceID = p.CorrectID;
 			
@@ -276,7 +282,7 @@ public class ScreenMinigame9 : MonoBehaviour
 				Minigame9Piece pi = GetPiece( mouseOverObjectGlow.CurrentPieceID );
 				if( pi != null ) {
 					if( pi.gameObjectMO != null ) {
-						pi.gameObjectMO.active = false;
+						pi.gameObjectMO.active = true;
 					}
 					PackedSprite pipi = (PackedSprite)pi.gameObjectMO.GetComponent( "PackedSprite" );
 					pipi.SetColor( new Color( 1,1,1,1 ) );
@@ -649,9 +655,9 @@ public class ScreenMinigame9 : MonoBehaviour
 	// ok
 	void ButtonMenu()
 	{
-		// if game is finished and panel is up
+		// if game is finished or panel is up
 		UIPanelManager pMgr = (UIPanelManager)GameObject.Find( "UIPanelManager" ).GetComponent( "UIPanelManager" );
-		if( finishedTimer == null && pMgr.CurrentPanel != null ) {
+		if( finishedTimer != null || pMgr.CurrentPanel != null ) {
 			return;
 		}
 		if( Admin.CurrentGameDialog != null ) {

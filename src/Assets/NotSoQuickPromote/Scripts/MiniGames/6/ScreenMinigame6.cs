@@ -283,6 +283,7 @@ public class ScreenMinigame6 : MonoBehaviour
 
 				if(GameObjectMO != null)
 				{
+					GameObjectMO.active = true;
 					PackedSprite currentSprite = (PackedSprite) GameObjectMO.GetComponent("PackedSprite");
 
 					currentSprite.SetColor(new Color(((float) 255) / 255, ((float) 255) / 255, ((float) 255) / 255, ((float) 255) / 255));
@@ -935,7 +936,7 @@ public class ScreenMinigame6 : MonoBehaviour
 	{
 		UIPanelManager currentSetScreen = (UIPanelManager) GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
 
-		if(finishedTimer == null && currentSetScreen.CurrentPanel != null)
+		if(finishedTimer != null || currentSetScreen.CurrentPanel != null)
 		{
 			return;
 		}
