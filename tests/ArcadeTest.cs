@@ -53,9 +53,11 @@ public class ArcadeTest
 	{
 		using (Game game = new Game())
 		{
-			string[] dumps = StoryTest.Dumps(game.Run(HiddenObjectTest.Beach + Arcade + "click 88 210\nwait 1.5\ndump\n"
+			string[] dumps = StoryTest.Dumps(game.Run(HiddenObjectTest.Beach + Arcade + "click 88 210\nwait 1.5\nfocus off\nfocus on\nwait 1\ndump\n"
 				+ "press HoSceneUI.ButtonMenu\nwait 1\npress PanelGameMenuUI.ButtonExit\nwait 4\ndump\n"));
 			Assert.StartsWith("ScreenGameArcade", dumps[2]);
+			// focus lost and regained with no hint recharging: the hint is left as it was
+			Assert.Contains("    HintArrow (0, 0, 4)\n", dumps[2]);
 			Assert.DoesNotContain("anchor anchor", dumps[2]);
 			Assert.StartsWith("ScreenArcadeMode", dumps[3]);
 			Assert.Contains("TextLevel (0, 0, 0) SpriteText \"beach\"\n", dumps[3]);

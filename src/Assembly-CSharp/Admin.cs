@@ -812,11 +812,11 @@ public class Admin
         if (IsArcadeMode)
             return;
 
-        GlowNavigationArrowsOffFunction(fadingNavButtonGlobe, GameObject.Find("ButtonNavGlobeGlow"));        
-        GlowNavigationArrowsOffFunction(fadingNavButtonUp, GameObject.Find("ButtonNavUpGlow"));
-        GlowNavigationArrowsOffFunction(fadingNavButtonDown, GameObject.Find("ButtonNavDownGlow"));
-        GlowNavigationArrowsOffFunction(fadingNavButtonLeft, GameObject.Find("ButtonNavLeftGlow"));
-        GlowNavigationArrowsOffFunction(fadingNavButtonRight, GameObject.Find("ButtonNavRightGlow"));
+        GlowNavigationArrowsOffFunction(ref fadingNavButtonGlobe, GameObject.Find("ButtonNavGlobeGlow"));        
+        GlowNavigationArrowsOffFunction(ref fadingNavButtonUp, GameObject.Find("ButtonNavUpGlow"));
+        GlowNavigationArrowsOffFunction(ref fadingNavButtonDown, GameObject.Find("ButtonNavDownGlow"));
+        GlowNavigationArrowsOffFunction(ref fadingNavButtonLeft, GameObject.Find("ButtonNavLeftGlow"));
+        GlowNavigationArrowsOffFunction(ref fadingNavButtonRight, GameObject.Find("ButtonNavRightGlow"));
 
         if (CurrentHoScene != null)
         {
@@ -831,7 +831,7 @@ public class Admin
         }        
     }
 
-    public static void GlowNavigationArrowsOffFunction(FadeSprite fadeSprite, GameObject goButton)
+    public static void GlowNavigationArrowsOffFunction(ref FadeSprite fadeSprite, GameObject goButton)
     {
         if (fadeSprite != null)
         {

@@ -17,7 +17,7 @@ public class CompareHiddenObjectPart : IComparer
         }
 	}
  
-    private static int sortOrderModifier = 1;
+    private int sortOrderModifier = 1;
  
     public int Compare(System.Object x, System.Object y)
     {             
@@ -48,7 +48,7 @@ public class CompareCurrentHiddenObjects : IComparer
         }
 	}
  
-    private static int sortOrderModifier = 1;
+    private int sortOrderModifier = 1;
  
     public int Compare(System.Object x, System.Object y)
     {             

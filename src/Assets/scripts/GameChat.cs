@@ -81,7 +81,7 @@ public class GameChat
 			//Clean up PackedSprites
 			foreach (GameChatText CT in TextList)
 			{
-				if (CT != ChatText)
+				if (CT != ChatText && CT.ImageGameObject != null)
 				{
 					CT.ImageGameObject.active = false;
 				}
@@ -262,6 +262,8 @@ public class GameChat
 					TextObject.ImageGameObject = (GameObject)UnityEngine.Object.Instantiate(Admin.PrefabImageCharacterFatherMask);
 					break;
 			}
+			if (TextObject.ImageGameObject == null)
+				continue;
 
 			TextObject.ImageGameObject.transform.parent = imageObj.transform;
 			TextObject.ImageGameObject.layer = 8;
@@ -307,7 +309,7 @@ public class GameChat
 						//Look for the stuff
 						i++;
 						s = arData[i];
-						FadeToBlack = float.Parse(s.Split("=".ToCharArray())[1]);
+						FadeToBlack = float.Parse(s.Split("=".ToCharArray())[1], System.Globalization.CultureInfo.InvariantCulture);
 
 						i++;
 						s = arData[i];
@@ -469,7 +471,7 @@ public class GameChat
 				ChatText.FadeSpriteAnim = FadeSprite.Do(spr, EZAnimation.ANIM_MODE.To, Color.white, new EZAnimation.Interpolator(EZAnimation.linear), IMAGE_FADE_LENGTH, 0f, null, null);
 			}
 		}
-		else if (PreviousChatText != null)
+		else if (PreviousChatText != null && PreviousChatText.ImageGameObject != null)
 		{
 			PackedSprite spr = (PackedSprite)PreviousChatText.ImageGameObject.GetComponent("PackedSprite");
 			if (PreviousChatText.FadeSpriteAnim != null)
@@ -548,7 +550,7 @@ public class GameChat
 				ChatText.FadeSpriteAnim = FadeSprite.Do(spr, EZAnimation.ANIM_MODE.To, Color.white, new EZAnimation.Interpolator(EZAnimation.linear), IMAGE_FADE_LENGTH, 0f, null, null);
 			}
 		}
-		else if (PreviousChatText != null)
+		else if (PreviousChatText != null && PreviousChatText.ImageGameObject != null)
 		{
 			PackedSprite spr = (PackedSprite)PreviousChatText.ImageGameObject.GetComponent("PackedSprite");
 			if (PreviousChatText.FadeSpriteAnim != null)

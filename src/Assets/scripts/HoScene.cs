@@ -203,6 +203,8 @@ public class HoScene : Scene
 		{
 			hopp.hiddenObjectPart.foundObject = true;
 			hopp.hiddenObjectPart.foundParticleEffectInUse = false;
+			if (hopp.hiddenObjectPart.IfFoundOpenScene != string.Empty && !Admin.IsArcadeMode)
+				Admin.GetStoryHiddenObjectScene(hopp.hiddenObjectPart.IfFoundOpenScene).Open = true;
 		}
 		foundParticles.Clear();
 
@@ -529,7 +531,8 @@ public class HoScene : Scene
 
 	private void SetButton(GameObject goButton, bool enable)
 	{
-		((UIButton)goButton.GetComponent("UIButton")).controlIsEnabled = enable;
+		if (goButton != null)
+			((UIButton)goButton.GetComponent("UIButton")).controlIsEnabled = enable;
 	}
 
 	public void ReloadHintButton()

@@ -321,6 +321,10 @@ public class GameDialog {
 					{
 						FadeToBlack = true;
 					}
+					else
+					{
+						FadeToBlack = false;
+					}
 					
 					// DialogType
 					i++;

@@ -123,6 +123,8 @@ public class ZoomControl : MonoBehaviour
 
     void FingerGestures_OnPinchEnd(Vector2 fingerPos1, Vector2 fingerPos2)
     {
+        // the pinch is over even when a dialog or menu came up during it
+        Pinching = false;
         if (Admin.CurrentGameDialog != null || Admin.CurrentGameChat != null || Admin.IsShowingMenu || (Admin.ArcadeHoScene != null && Admin.ArcadeHoScene.currentGameDialog != null))
         {
             return;

@@ -179,10 +179,12 @@ public class ScreenGame : MonoBehaviour {
   	}
   }
   private void ReloadHint() {
-		HoScene hoScene = (HoScene)Admin.CurrentScene;
-		EZAnimator.instance.End(hoScene.goHintArrow);
-		EZAnimator.instance.End(hoScene.goHintMask);
-		Admin.SetHintValues();
+		HoScene hoScene = Admin.CurrentScene as HoScene;
+		if (hoScene != null) {
+			EZAnimator.instance.End(hoScene.goHintArrow);
+			EZAnimator.instance.End(hoScene.goHintMask);
+			Admin.SetHintValues();
+		}
   	hintWaitingForReload = false;
   }
 }

@@ -216,16 +216,18 @@ public class ScreenGameArcade : MonoBehaviour {
 		HoScene hoScene = (HoScene)Admin.ArcadeHoScene.currentScene;
 		EZAnimator.instance.End(hoScene.goHintArrow);
 		EZAnimator.instance.End(hoScene.goHintMask);
-		Admin.HintResetTimer = new Timer(HintTimeTotal);
-		Admin.HintResetTimer.Start();
-		Admin.HintResetTimer.ElapsedTime = HintTimeElapsed;
-		hoScene.goHintArrow.transform.localEulerAngles = new Vector3(0f, 0f, HintArrowRotation);
-		hoScene.goHintMask.transform.localEulerAngles = new Vector3(0f, 0f, HintMaskRotation);
-		iTween.RotateAdd(hoScene.goHintMask, iTween.Hash("amount", new Vector3(0f, 0f, -360f + 360f*(HintTimeElapsed / HintTimeTotal)), "time", HintTimeTotal - HintTimeElapsed, "easetype", iTween.EaseType.linear));
-		iTween.RotateAdd(hoScene.goHintArrow, iTween.Hash("amount", new Vector3(0f, 0f, -360f + 360f*(HintTimeElapsed / HintTimeTotal)), "time", HintTimeTotal - HintTimeElapsed, "easetype", iTween.EaseType.linear));
-		// Disable button click
-		UIButton hintButton = (UIButton)GameObject.Find("ButtonHint").GetComponent("UIButton");
-		hintButton.controlIsEnabled = false;
+		if (HintStored) {
+			Admin.HintResetTimer = new Timer(HintTimeTotal);
+			Admin.HintResetTimer.Start();
+			Admin.HintResetTimer.ElapsedTime = HintTimeElapsed;
+			hoScene.goHintArrow.transform.localEulerAngles = new Vector3(0f, 0f, HintArrowRotation);
+			hoScene.goHintMask.transform.localEulerAngles = new Vector3(0f, 0f, HintMaskRotation);
+			iTween.RotateAdd(hoScene.goHintMask, iTween.Hash("amount", new Vector3(0f, 0f, -360f + 360f*(HintTimeElapsed / HintTimeTotal)), "time", HintTimeTotal - HintTimeElapsed, "easetype", iTween.EaseType.linear));
+			iTween.RotateAdd(hoScene.goHintArrow, iTween.Hash("amount", new Vector3(0f, 0f, -360f + 360f*(HintTimeElapsed / HintTimeTotal)), "time", HintTimeTotal - HintTimeElapsed, "easetype", iTween.EaseType.linear));
+			// Disable button click
+			UIButton hintButton = (UIButton)GameObject.Find("ButtonHint").GetComponent("UIButton");
+			hintButton.controlIsEnabled = false;
+		}
   	hintWaitingForReload = false;
   }
 }

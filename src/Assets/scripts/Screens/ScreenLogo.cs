@@ -87,6 +87,7 @@ public class ScreenLogo : MonoBehaviour {
       
       WWW www = new WWW("file:///" + logoPart.imageFile);
       currentLogo = www.texture;
+      www.Dispose();
       if (Config.SoundOn && logoPart.audioFile != string.Empty) {
       	 WWW audioWWW = new WWW("file:///" + logoPart.audioFile);
         currentAudioClip = audioWWW.audioClip;
