@@ -1237,7 +1237,7 @@ public class Admin
         bool retVal = false;
 		XmlCore xmlCore;
 		ArrayList xmlArray;
-		XmlCore xmlElement3;
+		XmlCore screenXml;
 		string type = string.Empty;
 		
 		// This is a class just to hold the values read from the xml tree
@@ -1251,57 +1251,57 @@ public class Admin
         xmlArray = (ArrayList)xmlCore.GetXmlValue("story", new ArrayList());
         foreach (string storyItem in xmlArray)
 		{
-            xmlElement3 = new XmlCore(filename, "<?xml version=\"1.0\" encoding=\"utf-16\"?>" + storyItem);
-			xmlElement3.Open();
-            type = (string)xmlElement3.GetXmlValue("type", string.Empty);
+            screenXml = new XmlCore(filename, "<?xml version=\"1.0\" encoding=\"utf-16\"?>" + storyItem);
+			screenXml.Open();
+            type = (string)screenXml.GetXmlValue("type", string.Empty);
 
 			screen = new StoryScreen();
 			switch (type)
 			{
 				case "hiddenobjectscene":
 					screen.ScreenType = type;
-					screen.Name = (string)xmlElement3.GetXmlValue("name", string.Empty);
-					screen.StartScene = (string)xmlElement3.GetXmlValue("startscene", string.Empty);
-					screen.Map = (string)xmlElement3.GetXmlValue("map", string.Empty);
-					screen.AllCompletedDialog = (string)xmlElement3.GetXmlValue("allcompleteddialog", string.Empty);
-					screen.AllCompletedChat = (string)xmlElement3.GetXmlValue("allcompletedchat", string.Empty);
-					screen.AllCompletedMinigame = (string)xmlElement3.GetXmlValue("allcompletedminigame", string.Empty);
+					screen.Name = (string)screenXml.GetXmlValue("name", string.Empty);
+					screen.StartScene = (string)screenXml.GetXmlValue("startscene", string.Empty);
+					screen.Map = (string)screenXml.GetXmlValue("map", string.Empty);
+					screen.AllCompletedDialog = (string)screenXml.GetXmlValue("allcompleteddialog", string.Empty);
+					screen.AllCompletedChat = (string)screenXml.GetXmlValue("allcompletedchat", string.Empty);
+					screen.AllCompletedMinigame = (string)screenXml.GetXmlValue("allcompletedminigame", string.Empty);
 
 					/////////////////////////////////////////////////////////////
 					// Read Scenes
-                    ArrayList xmlScenes = (ArrayList)xmlElement3.GetXmlValue("scenes", new ArrayList());
+                    ArrayList xmlScenes = (ArrayList)screenXml.GetXmlValue("scenes", new ArrayList());
                     foreach (string xmlScene in xmlScenes)
 					{
-                        XmlCore xmlElement4 = new XmlCore(filename, "<?xml version=\"1.0\" encoding=\"utf-16\"?>" + xmlScene);
+                        XmlCore sceneXml = new XmlCore(filename, "<?xml version=\"1.0\" encoding=\"utf-16\"?>" + xmlScene);
 						StoryHiddenObjectScene scene = new StoryHiddenObjectScene();
-						xmlElement4.Open();
-						scene.Name = (string)xmlElement4.GetXmlValue("name", string.Empty);
-                        scene.MapName = (string)xmlElement4.GetXmlValue("mapname", string.Empty);
-                        scene.Open = (bool)xmlElement4.GetXmlValue("open", false);
-						scene.NavigationUp = (string)xmlElement4.GetXmlValue("navigation-up", string.Empty);
-						scene.NavigationDown = (string)xmlElement4.GetXmlValue("navigation-down", string.Empty);
-						scene.NavigationLeft = (string)xmlElement4.GetXmlValue("navigation-left", string.Empty);
-						scene.NavigationRight = (string)xmlElement4.GetXmlValue("navigation-right", string.Empty);
-						scene.StartChat = (string)xmlElement4.GetXmlValue("startchat", string.Empty);
-						scene.StartDialog = (string)xmlElement4.GetXmlValue("startdialog", string.Empty);
-						scene.EndDialog = (string)xmlElement4.GetXmlValue("enddialog", string.Empty);
-                        scene.OpenDialog = (string)xmlElement4.GetXmlValue("opendialog", string.Empty);
-						scene.OpenMinigame = (string)xmlElement4.GetXmlValue("openminigame", string.Empty);
-						scene.StartMinigame = (string)xmlElement4.GetXmlValue("startminigame", string.Empty);
-						scene.EndMinigame = (string)xmlElement4.GetXmlValue("endminigame", string.Empty);
-                        scene.MapX = (float)xmlElement4.GetXmlValue("mapx", 0f);
-                        scene.MapY = (float)xmlElement4.GetXmlValue("mapy", 0f);
+						sceneXml.Open();
+						scene.Name = (string)sceneXml.GetXmlValue("name", string.Empty);
+                        scene.MapName = (string)sceneXml.GetXmlValue("mapname", string.Empty);
+                        scene.Open = (bool)sceneXml.GetXmlValue("open", false);
+						scene.NavigationUp = (string)sceneXml.GetXmlValue("navigation-up", string.Empty);
+						scene.NavigationDown = (string)sceneXml.GetXmlValue("navigation-down", string.Empty);
+						scene.NavigationLeft = (string)sceneXml.GetXmlValue("navigation-left", string.Empty);
+						scene.NavigationRight = (string)sceneXml.GetXmlValue("navigation-right", string.Empty);
+						scene.StartChat = (string)sceneXml.GetXmlValue("startchat", string.Empty);
+						scene.StartDialog = (string)sceneXml.GetXmlValue("startdialog", string.Empty);
+						scene.EndDialog = (string)sceneXml.GetXmlValue("enddialog", string.Empty);
+                        scene.OpenDialog = (string)sceneXml.GetXmlValue("opendialog", string.Empty);
+						scene.OpenMinigame = (string)sceneXml.GetXmlValue("openminigame", string.Empty);
+						scene.StartMinigame = (string)sceneXml.GetXmlValue("startminigame", string.Empty);
+						scene.EndMinigame = (string)sceneXml.GetXmlValue("endminigame", string.Empty);
+                        scene.MapX = (float)sceneXml.GetXmlValue("mapx", 0f);
+                        scene.MapY = (float)sceneXml.GetXmlValue("mapy", 0f);
 						
-						ArrayList xmlElementState2 = (ArrayList)xmlElement4.GetXmlValue("openrules", new ArrayList());
-                        foreach (string xmlOpenRule in xmlElementState2)
+						ArrayList xmlOpenRules = (ArrayList)sceneXml.GetXmlValue("openrules", new ArrayList());
+                        foreach (string xmlOpenRule in xmlOpenRules)
 						{
-                            XmlCore xmlElementState3 = new XmlCore(filename, "<?xml version=\"1.0\" encoding=\"utf-16\"?>" + xmlOpenRule);
-							xmlElementState3.Open();
-							scene.OpenRules.Add((string)xmlElementState3.GetXmlValue("scene", string.Empty));
-							xmlElementState3 = null;
+                            XmlCore openRuleXml = new XmlCore(filename, "<?xml version=\"1.0\" encoding=\"utf-16\"?>" + xmlOpenRule);
+							openRuleXml.Open();
+							scene.OpenRules.Add((string)openRuleXml.GetXmlValue("scene", string.Empty));
+							openRuleXml = null;
 						}
 
-						xmlElement4 = null;
+						sceneXml = null;
 						
 						screen.SceneList.Add(scene);
 					}
@@ -1309,13 +1309,13 @@ public class Admin
 
 					/////////////////////////////////////////////////////////////
 					// Read Music
-					ArrayList xmlMusicArray = (ArrayList)xmlElement3.GetXmlValue("music", new ArrayList());
+					ArrayList xmlMusicArray = (ArrayList)screenXml.GetXmlValue("music", new ArrayList());
                     foreach (string xmlMusic in xmlMusicArray)
 					{
-                        XmlCore xmlElementState2 = new XmlCore(filename, "<?xml version=\"1.0\" encoding=\"utf-16\"?>" + xmlMusic);
-						xmlElementState2.Open();
-						screen.Music.Add((string)xmlElementState2.GetXmlValue("song", string.Empty));
-						xmlElementState2 = null;
+                        XmlCore musicXml = new XmlCore(filename, "<?xml version=\"1.0\" encoding=\"utf-16\"?>" + xmlMusic);
+						musicXml.Open();
+						screen.Music.Add((string)musicXml.GetXmlValue("song", string.Empty));
+						musicXml = null;
 					}
 					///////////////////////////////////////
 
@@ -1324,32 +1324,32 @@ public class Admin
 
 				case "comicstripscene":
 					screen.ScreenType = type;
-					screen.Name = (string)xmlElement3.GetXmlValue("name", string.Empty);
-					screen.Comicstrip = (string)xmlElement3.GetXmlValue("comicstrip", string.Empty);
+					screen.Name = (string)screenXml.GetXmlValue("name", string.Empty);
+					screen.Comicstrip = (string)screenXml.GetXmlValue("comicstrip", string.Empty);
 						
 					StoryList.Add(screen);
 					break;
 
 				case "minigamescene":
 					screen.ScreenType = type;
-					screen.Name = (string)xmlElement3.GetXmlValue("name", string.Empty);
-					screen.Minigame = (string)xmlElement3.GetXmlValue("minigame", string.Empty);
-					screen.StartDialog = (string)xmlElement3.GetXmlValue("startdialog", string.Empty);
-					screen.EndDialog = (string)xmlElement3.GetXmlValue("enddialog", string.Empty);
+					screen.Name = (string)screenXml.GetXmlValue("name", string.Empty);
+					screen.Minigame = (string)screenXml.GetXmlValue("minigame", string.Empty);
+					screen.StartDialog = (string)screenXml.GetXmlValue("startdialog", string.Empty);
+					screen.EndDialog = (string)screenXml.GetXmlValue("enddialog", string.Empty);
 					StoryList.Add(screen);
 					break;
 
 				case "backgroundscene":
 					screen.ScreenType = type;
-					screen.Name = (string)xmlElement3.GetXmlValue("name", string.Empty);
-					screen.Background = (string)xmlElement3.GetXmlValue("background", string.Empty);
-					screen.StartDialog = (string)xmlElement3.GetXmlValue("startdialog", string.Empty);
-					screen.StartChat = (string)xmlElement3.GetXmlValue("startchat", string.Empty);
+					screen.Name = (string)screenXml.GetXmlValue("name", string.Empty);
+					screen.Background = (string)screenXml.GetXmlValue("background", string.Empty);
+					screen.StartDialog = (string)screenXml.GetXmlValue("startdialog", string.Empty);
+					screen.StartChat = (string)screenXml.GetXmlValue("startchat", string.Empty);
 					StoryList.Add(screen);
 					break;
 			}
 
-			xmlElement3 = null;
+			screenXml = null;
 		}
 		
 		xmlCore = null;
