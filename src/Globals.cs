@@ -334,7 +334,7 @@ public class Globals
 	/// </summary>
 	public static float GetResolutionOffset()
 	{
-		float exc = ( float ) Screen.width / ( float ) Screen.height - FADE_SCREEN_SLOW_LENGTH;
+		float exc = ( float ) Screen.width / ( float ) Screen.height - GAMESCREEN_WIDTH / GAMESCREEN_HEIGHT;
 		float excTo = exc * GAMESCREEN_HEIGHT2;
 		bool rot = IsRotated();
 		if ( rot == true )
