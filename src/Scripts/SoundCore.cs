@@ -146,10 +146,10 @@ public class SoundCore : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.WindowsPlayer)
         {
-            IntPtr ptrWindowHandle3 = FindWindow("UnityWndClass", "Pirate Mysteries");
-            IntPtr ptrWindowHandle4 = GetForegroundWindow();
+            IntPtr gameWindowHandle = FindWindow("UnityWndClass", "Pirate Mysteries");
+            IntPtr foregroundWindowHandle = GetForegroundWindow();
 
-            if (ptrWindowHandle3 != ptrWindowHandle4)
+            if (gameWindowHandle != foregroundWindowHandle)
             {
                 if (HasPaused == false)
                 {
