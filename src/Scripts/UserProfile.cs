@@ -116,45 +116,45 @@ public class UserProfile
 
         if (isAutosave == true)
         {
-            string playerName = "player" + PlayerID.ToString();
+            string baseFileName = "player" + PlayerID.ToString();
 
             string originalFileName = string.Empty;
             string newFileName = string.Empty;
 
             try
             {
-                originalFileName = playerName + "-5.bak";
+                originalFileName = baseFileName + "-5.bak";
                 if (PlayerPrefs.HasKey(originalFileName) == true)
                 {
                     PlayerPrefs.DeleteKey(originalFileName);
                 }
 
-                originalFileName = playerName + "-4.bak";
-                newFileName = playerName + "-5.bak";
-                if (PlayerPrefs.HasKey(originalFileName) == true)
-                {
-                    PlayerPrefs.SetString(newFileName, PlayerPrefs.GetString(originalFileName));
-                    PlayerPrefs.DeleteKey(originalFileName);
-                }
-
-                originalFileName = playerName + "-3.bak";
-                newFileName = playerName + "-4.bak";
+                originalFileName = baseFileName + "-4.bak";
+                newFileName = baseFileName + "-5.bak";
                 if (PlayerPrefs.HasKey(originalFileName) == true)
                 {
                     PlayerPrefs.SetString(newFileName, PlayerPrefs.GetString(originalFileName));
                     PlayerPrefs.DeleteKey(originalFileName);
                 }
 
-                originalFileName = playerName + "-2.bak";
-                newFileName = playerName + "-3.bak";
+                originalFileName = baseFileName + "-3.bak";
+                newFileName = baseFileName + "-4.bak";
                 if (PlayerPrefs.HasKey(originalFileName) == true)
                 {
                     PlayerPrefs.SetString(newFileName, PlayerPrefs.GetString(originalFileName));
                     PlayerPrefs.DeleteKey(originalFileName);
                 }
 
-                originalFileName = playerName + ".dat";
-                newFileName = playerName + "-2.bak";
+                originalFileName = baseFileName + "-2.bak";
+                newFileName = baseFileName + "-3.bak";
+                if (PlayerPrefs.HasKey(originalFileName) == true)
+                {
+                    PlayerPrefs.SetString(newFileName, PlayerPrefs.GetString(originalFileName));
+                    PlayerPrefs.DeleteKey(originalFileName);
+                }
+
+                originalFileName = baseFileName + ".dat";
+                newFileName = baseFileName + "-2.bak";
                 if (PlayerPrefs.HasKey(originalFileName) == true)
                 {
                     PlayerPrefs.SetString(newFileName, PlayerPrefs.GetString(originalFileName));
