@@ -267,10 +267,10 @@ using UnityEngine;
 		{
 			if( Input.GetKeyUp( KeyCode.Escape ) == true )
 			{
-				GameObject parent = GameObject.Find( "PanelGameMenuUI" );	
-				if( parent != null ) 
+				GameObject menuPanel = GameObject.Find( "PanelGameMenuUI" );	
+				if( menuPanel != null ) 
 				{ 
-					PanelGameMenuUI panel = parent.GetComponent<PanelGameMenuUI>(); 
+					PanelGameMenuUI panel = menuPanel.GetComponent<PanelGameMenuUI>(); 
 
 					if( panel != null )
 					{						
@@ -401,9 +401,9 @@ using UnityEngine;
 						Vector3 pos = Globals.GetWorldPos( FingerGestures.GetFinger( 0 ).Position );
 						draggingPiece.gameObject.transform.position = new Vector3( pos.x, pos.y, 3 );						
 				 	
-						Vector3 answer = Globals.GetScreenToWorldPoint( Globals.GetOrientationX( draggingPiece.StartX ), Globals.GetOrientationY( draggingPiece.StartY ), 3, 0, 0.78f, true, true );						
+						Vector3 startPos = Globals.GetScreenToWorldPoint( Globals.GetOrientationX( draggingPiece.StartX ), Globals.GetOrientationY( draggingPiece.StartY ), 3, 0, 0.78f, true, true );						
 
-						flyAnimation = AnimatePosition.Do( draggingPiece.gameObject, EZAnimation.ANIM_MODE.To, draggingPiece.gameObject.transform.position, answer, EZAnimation.sinusInOut, FLY_LENGTH );					
+						flyAnimation = AnimatePosition.Do( draggingPiece.gameObject, EZAnimation.ANIM_MODE.To, draggingPiece.gameObject.transform.position, startPos, EZAnimation.sinusInOut, FLY_LENGTH );					
 
 						flyingPiece = draggingPiece;
 			
@@ -467,14 +467,14 @@ using UnityEngine;
 					finishedTimer = new Timer( 2 + 4 );
 					finishedTimer.Start();
 					
-					UIButton button1 = (UIButton)GameObject.Find( "ButtonMenu" ).GetComponent( "UIButton" );
-					button1.controlIsEnabled = false;
+					UIButton button = (UIButton)GameObject.Find( "ButtonMenu" ).GetComponent( "UIButton" );
+					button.controlIsEnabled = false;
 
 					GameObject ButtonSkip = GameObject.Find( "ButtonSkip" );
 					if( ButtonSkip != null )
 					{
-						button1 = (UIButton)ButtonSkip.GetComponent( "UIButton" );
-						button1.controlIsEnabled = false;	
+						button = (UIButton)ButtonSkip.GetComponent( "UIButton" );
+						button.controlIsEnabled = false;	
 					}
 					
 					
@@ -532,7 +532,7 @@ using UnityEngine;
 		private void SetGlowing()
 		{
 			//order pieces
-			ArrayList[] tourch = new ArrayList[NUM_PIECE_TYPES + 1];
+			ArrayList[] allPieces = new ArrayList[NUM_PIECE_TYPES + 1];
 			ArrayList[] right = new ArrayList[NUM_PIECE_TYPES + 1];
 
 			bool[] isCorrect = new bool[NUM_PIECE_TYPES + 1];
@@ -540,63 +540,63 @@ using UnityEngine;
 			for( int p = 1; p < NUM_PIECE_TYPES + 1; p++ )
 			{
 				isCorrect[p] = true;
-				tourch[p] = new ArrayList();
+				allPieces[p] = new ArrayList();
 				right[p] = new ArrayList();
 			}
 			
 			foreach( MiniGame2Piece piece in piecesList )
 			{
-				tourch[piece.ImageID].Add( piece );
+				allPieces[piece.ImageID].Add( piece );
 			}
 			
 			//collect connected cells
 			for( int i = 1; i < NUM_PIECE_TYPES + 1; i++ )
 			{
-				ArrayList pieces = new ArrayList();
+				ArrayList connectedCells = new ArrayList();
 				MiniGame2Cell cell = null;
 				MiniGame2Cell othercell = null;
 				int curIndex = 0;
 				
-				pieces.Add( GetFirstCellWithImageID( i ) );
-				cell = (MiniGame2Cell)pieces[curIndex];
+				connectedCells.Add( GetFirstCellWithImageID( i ) );
+				cell = (MiniGame2Cell)connectedCells[curIndex];
 				
 				while( cell != null )
 				{
 					right[i].Add( cell );
 					//is up
 					othercell = GetCell( cell.ArrayX, cell.ArrayY - 1 );
-					if( othercell != null && othercell.Piece != null && othercell.Piece.ImageID == i && pieces.Contains( othercell ) == false ) 
+					if( othercell != null && othercell.Piece != null && othercell.Piece.ImageID == i && connectedCells.Contains( othercell ) == false ) 
 					{
-						pieces.Add( othercell );
+						connectedCells.Add( othercell );
 					}
 		
 					//is down
 					othercell = GetCell( cell.ArrayX, cell.ArrayY + 1 );
-					if( othercell != null && othercell.Piece != null && othercell.Piece.ImageID == i && pieces.Contains( othercell ) == false ) 
+					if( othercell != null && othercell.Piece != null && othercell.Piece.ImageID == i && connectedCells.Contains( othercell ) == false ) 
 					{
-						pieces.Add( othercell );
+						connectedCells.Add( othercell );
 					}
 		
 					//is left
 					othercell = GetCell( cell.ArrayX - 1, cell.ArrayY );
-					if( othercell != null && othercell.Piece != null && othercell.Piece.ImageID == i && pieces.Contains( othercell ) == false ) 
+					if( othercell != null && othercell.Piece != null && othercell.Piece.ImageID == i && connectedCells.Contains( othercell ) == false ) 
 					{
-						pieces.Add( othercell );
+						connectedCells.Add( othercell );
 					}
 			
 					//is right
 					othercell = GetCell( cell.ArrayX + 1, cell.ArrayY );
-					if( othercell != null && othercell.Piece != null && othercell.Piece.ImageID == i && pieces.Contains( othercell ) == false ) 
+					if( othercell != null && othercell.Piece != null && othercell.Piece.ImageID == i && connectedCells.Contains( othercell ) == false ) 
 					{
-						pieces.Add( othercell );
+						connectedCells.Add( othercell );
 					}
 		
 					//get next cell
 					curIndex++;
 					
-					if( pieces.Count-1 >= curIndex )
+					if( connectedCells.Count-1 >= curIndex )
 					{
-						cell = (MiniGame2Cell)pieces[curIndex];
+						cell = (MiniGame2Cell)connectedCells[curIndex];
 					}
 					else
 					{
@@ -610,7 +610,7 @@ using UnityEngine;
 			//check difference
 			for( int id = 1; id < NUM_PIECE_TYPES + 1; id++ )
 			{
-				if( tourch[id].Count == right[id].Count )
+				if( allPieces[id].Count == right[id].Count )
 				{
 					isCorrect[id] = true;
 				}
