@@ -44,32 +44,32 @@ public class ScreenMinigame3 : MonoBehaviour
         
         if (Admin.GameStartLoaded)
         {
-            Transform uiPanelManager1 = GameObject.Find("UIPanelManager").transform;
-            GameObject gameObject1 = null;
+            Transform parent = GameObject.Find("UIPanelManager").transform;
+            GameObject panelObject = null;
             // Instantiate Credits Panel
-            gameObject1 = (GameObject) UnityEngine.Object.Instantiate(Admin.PrefabPanelCredits);
-            gameObject1.transform.parent = uiPanelManager1;
-            gameObject1.name = gameObject1.name.Replace("(Clone)", string.Empty);
+            panelObject = (GameObject) UnityEngine.Object.Instantiate(Admin.PrefabPanelCredits);
+            panelObject.transform.parent = parent;
+            panelObject.name = panelObject.name.Replace("(Clone)", string.Empty);
 
             // Instantiate Options Panel
-            gameObject1 = (GameObject) UnityEngine.Object.Instantiate(Admin.PrefabPanelOptions);
-            gameObject1.transform.parent = uiPanelManager1;
-            gameObject1.name = gameObject1.name.Replace("(Clone)", string.Empty);
+            panelObject = (GameObject) UnityEngine.Object.Instantiate(Admin.PrefabPanelOptions);
+            panelObject.transform.parent = parent;
+            panelObject.name = panelObject.name.Replace("(Clone)", string.Empty);
 
             // Instantiate Help Panel
-            gameObject1 = (GameObject) UnityEngine.Object.Instantiate(Admin.PrefabPanelHelp);
-            gameObject1.transform.parent = uiPanelManager1;
-            gameObject1.name = gameObject1.name.Replace("(Clone)", string.Empty);
+            panelObject = (GameObject) UnityEngine.Object.Instantiate(Admin.PrefabPanelHelp);
+            panelObject.transform.parent = parent;
+            panelObject.name = panelObject.name.Replace("(Clone)", string.Empty);
 
             // Instantiate Game Menu Panel
-            gameObject1 = (GameObject) UnityEngine.Object.Instantiate(Admin.PrefabPanelGameMenu);
-            gameObject1.transform.parent = uiPanelManager1;
-            gameObject1.name = gameObject1.name.Replace("(Clone)", string.Empty);
+            panelObject = (GameObject) UnityEngine.Object.Instantiate(Admin.PrefabPanelGameMenu);
+            panelObject.transform.parent = parent;
+            panelObject.name = panelObject.name.Replace("(Clone)", string.Empty);
 
             // Instantiate Victory Panel
-            gameObject1 = (GameObject)UnityEngine.Object.Instantiate(Admin.PrefabPanelVictory);
-            gameObject1.transform.parent = uiPanelManager1;
-            gameObject1.name = gameObject1.name.Replace("(Clone)", string.Empty);
+            panelObject = (GameObject)UnityEngine.Object.Instantiate(Admin.PrefabPanelVictory);
+            panelObject.transform.parent = parent;
+            panelObject.name = panelObject.name.Replace("(Clone)", string.Empty);
 
             Globals.CreateMouseCursor(8);
             Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0.0f, 1f, 8, 1f, 0.0f);		
