@@ -128,12 +128,12 @@ public class ScreenMinigame3 : MonoBehaviour
                 Vector3 v = Camera.main.WorldToScreenPoint(minigame3Riddle.gameObject.transform.position);
                 minigame3Riddle.X = v.x * Globals.SCALE_UP;
                 minigame3Riddle.Y = v.y * Globals.SCALE_UP;
-                this.listRiddles.Add((object)minigame3Riddle);
+                this.listRiddles.Add(minigame3Riddle);
             }
             this.NextRiddle();
-            this.materialMinigame3Background.mainTexture = (Texture) (Texture2D) Admin.GetAssetBundle("Textures/Minigame3Background.unity3d").assetBundle.mainAsset;
-            this.materialMinigame3.mainTexture = (Texture) (Texture2D) Admin.GetAssetBundle("Textures/Minigame3.unity3d").assetBundle.mainAsset;
-            this.materialMinigame3Glow.mainTexture = (Texture) (Texture2D) Admin.GetAssetBundle("Textures/Minigame3Glow.unity3d").assetBundle.mainAsset;
+            this.materialMinigame3Background.mainTexture = (Texture2D) Admin.GetAssetBundle("Textures/Minigame3Background.unity3d").assetBundle.mainAsset;
+            this.materialMinigame3.mainTexture = (Texture2D) Admin.GetAssetBundle("Textures/Minigame3.unity3d").assetBundle.mainAsset;
+            this.materialMinigame3Glow.mainTexture = (Texture2D) Admin.GetAssetBundle("Textures/Minigame3Glow.unity3d").assetBundle.mainAsset;
             Admin.ShowDialog("m03-s", false, false, string.Empty, 0f);
             Globals.SetAllButtonsClickSound();
         }
