@@ -298,14 +298,14 @@ public class ScreenMinigame5 : MonoBehaviour
                 finishedTimer = new Timer(6.0f);
                 finishedTimer.Start();
 
-                UIButton butMenu = (UIButton)GameObject.Find("ButtonMenu").GetComponent("UIButton");
-                butMenu.controlIsEnabled = false;
+                UIButton button = (UIButton)GameObject.Find("ButtonMenu").GetComponent("UIButton");
+                button.controlIsEnabled = false;
 
                 GameObject goSkip = GameObject.Find("ButtonSkip");
                 if (goSkip != null)
                 {
-                    butMenu = (UIButton)goSkip.GetComponent("UIButton");
-                    butMenu.controlIsEnabled = false;
+                    button = (UIButton)goSkip.GetComponent("UIButton");
+                    button.controlIsEnabled = false;
                 }
 
                 Admin.SoundCore.PlaySound(Admin.SoundCore.SoundPuzzleDone);
@@ -418,8 +418,8 @@ public class ScreenMinigame5 : MonoBehaviour
             return;
         }
 
-        UIButton buttExit = (UIButton)GameObject.Find("ButtonMenu").GetComponent("UIButton");
-        buttExit.controlIsEnabled = false;
+        UIButton button = (UIButton)GameObject.Find("ButtonMenu").GetComponent("UIButton");
+        button.controlIsEnabled = false;
 
         panelManager.BringIn("PanelGameMenu");
 
