@@ -48,33 +48,33 @@ public class ScreenMinigame10 : MonoBehaviour
         {
             // Dialog Music Bars
             Transform parent = GameObject.Find("UIPanelManager").transform;
-            GameObject goDialog = null;
+            GameObject goPanel = null;
 
 
             // --------------- Credits ---------------
-            goDialog = (GameObject)Instantiate(Admin.PrefabPanelCredits);
-            goDialog.transform.parent = parent;
-            goDialog.name = goDialog.name.Replace("(Clone)", string.Empty);
+            goPanel = (GameObject)Instantiate(Admin.PrefabPanelCredits);
+            goPanel.transform.parent = parent;
+            goPanel.name = goPanel.name.Replace("(Clone)", string.Empty);
 
             // --------------- Options ---------------
-            goDialog = (GameObject)Instantiate(Admin.PrefabPanelOptions);
-            goDialog.transform.parent = parent;
-            goDialog.name = goDialog.name.Replace("(Clone)", string.Empty);
+            goPanel = (GameObject)Instantiate(Admin.PrefabPanelOptions);
+            goPanel.transform.parent = parent;
+            goPanel.name = goPanel.name.Replace("(Clone)", string.Empty);
 
             // --------------- Help ---------------
-            goDialog = (GameObject)Instantiate(Admin.PrefabPanelHelp);
-            goDialog.transform.parent = parent;
-            goDialog.name = goDialog.name.Replace("(Clone)", string.Empty);
+            goPanel = (GameObject)Instantiate(Admin.PrefabPanelHelp);
+            goPanel.transform.parent = parent;
+            goPanel.name = goPanel.name.Replace("(Clone)", string.Empty);
 
             // --------------- Game Menu ---------------
-            goDialog = (GameObject)Instantiate(Admin.PrefabPanelGameMenu);
-            goDialog.transform.parent = parent;
-            goDialog.name = goDialog.name.Replace("(Clone)", string.Empty);
+            goPanel = (GameObject)Instantiate(Admin.PrefabPanelGameMenu);
+            goPanel.transform.parent = parent;
+            goPanel.name = goPanel.name.Replace("(Clone)", string.Empty);
 
             // --------------- Victory ---------------
-            goDialog = (GameObject)Instantiate(Admin.PrefabPanelVictory);
-            goDialog.transform.parent = parent;
-            goDialog.name = goDialog.name.Replace("(Clone)", string.Empty);
+            goPanel = (GameObject)Instantiate(Admin.PrefabPanelVictory);
+            goPanel.transform.parent = parent;
+            goPanel.name = goPanel.name.Replace("(Clone)", string.Empty);
             
             // --------------- Mouse Cursor ---------------
             Globals.CreateMouseCursor(8);
@@ -180,13 +180,13 @@ public class ScreenMinigame10 : MonoBehaviour
         // ESC
         if (Input.GetKeyUp(KeyCode.Escape) == true)
         {
-            GameObject exitButtonObj = GameObject.Find("PanelGameMenuUI");
-            if (exitButtonObj != null)
+            GameObject goPanelGameMenuUI = GameObject.Find("PanelGameMenuUI");
+            if (goPanelGameMenuUI != null)
             {
-                PanelGameMenuUI pcr = exitButtonObj.GetComponent<PanelGameMenuUI>();
-                if (pcr != null)
+                PanelGameMenuUI panelGameMenuUI = goPanelGameMenuUI.GetComponent<PanelGameMenuUI>();
+                if (panelGameMenuUI != null)
                 {
-                    pcr.ButtonExit();
+                    panelGameMenuUI.ButtonExit();
                 }
             }
         }
@@ -542,9 +542,9 @@ public class ScreenMinigame10 : MonoBehaviour
 	void OpenLevel(String filename)
 	{
 		listPieces = new Minigame10Piece[NUM_HORIZONTAL, NUM_VERTICAL];
-		TextAsset fileReader = (TextAsset)Resources.Load("levels/" + filename, typeof(TextAsset));
+		TextAsset textAsset = (TextAsset)Resources.Load("levels/" + filename, typeof(TextAsset));
 		
-		using (var stringReader = new StreamReader(new MemoryStream(fileReader.bytes)))
+		using (var streamReader = new StreamReader(new MemoryStream(textAsset.bytes)))
 		{
 			char[] data = new char[2]{' ', ' '};
 			int type = 0;
@@ -556,7 +556,7 @@ public class ScreenMinigame10 : MonoBehaviour
 				for (int x = 0; x < NUM_HORIZONTAL; x++)
 				{
 					listPieces[x, y] = new Minigame10Piece();
-					stringReader.Read(data, 0, 2);           // Read 2 characters
+					streamReader.Read(data, 0, 2);           // Read 2 characters
 					type = Int32.Parse(data[0].ToString());
 					id = Int32.Parse(data[1].ToString());
 					if (type != 0 && id != 0)
@@ -569,7 +569,7 @@ public class ScreenMinigame10 : MonoBehaviour
 					}
 					count++;
 				}
-				stringReader.Read(data, 0, 2);  // Line end
+				streamReader.Read(data, 0, 2);  // Line end
 			}
 		}
 	}
