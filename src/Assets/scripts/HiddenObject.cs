@@ -43,9 +43,9 @@ public class HiddenObject
     public int GetNotFoundObjectCount()
     {
         int count = 0;
-        foreach (HiddenObjectPart ho in this.Parts)
+        foreach (HiddenObjectPart hop in this.Parts)
         {
-            if (!ho.foundObject)
+            if (!hop.foundObject)
             {
                 count++;
             }
@@ -56,9 +56,9 @@ public class HiddenObject
     public int GetNotFoundObjectAndNotFoundParticleCount()
     {
         int count = 0;
-        foreach (HiddenObjectPart ho in this.Parts)
+        foreach (HiddenObjectPart hop in this.Parts)
         {
-            if (!ho.foundObject && !ho.foundParticleEffectInUse)
+            if (!hop.foundObject && !hop.foundParticleEffectInUse)
             {
                 count++;
             }
