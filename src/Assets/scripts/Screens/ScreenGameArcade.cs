@@ -188,7 +188,7 @@ public class ScreenGameArcade : MonoBehaviour {
   	if (isGameInFocus && !hintWaitingForReload) {
 	  	isGameInFocus = false;
 			if (Admin.HintResetTimer != null) {
-				HoScene hoScene = (HoScene)Admin.ArcadeHoScene.currentScene;
+				HoScene hoScene = Admin.ArcadeHoScene.currentScene;
 	  		if (hoScene.goHintArrow != null && hoScene.goHintMask != null) {
 					HintStored = true;
 	  			HintTimeElapsed = Admin.HintResetTimer.ElapsedTime;
@@ -213,7 +213,7 @@ public class ScreenGameArcade : MonoBehaviour {
   	}
   }
   private void ReloadHint() {
-		HoScene hoScene = (HoScene)Admin.ArcadeHoScene.currentScene;
+		HoScene hoScene = Admin.ArcadeHoScene.currentScene;
 		EZAnimator.instance.End(hoScene.goHintArrow);
 		EZAnimator.instance.End(hoScene.goHintMask);
 		if (HintStored) {
