@@ -368,19 +368,19 @@ public class ScreenBackground : MonoBehaviour
         GoIntroObjects.SetActiveRecursively(true);
         GoText.SetActiveRecursively(false);
 
-        materialIntro1.mainTexture = (Texture)(Texture2D)Admin.GetAssetBundle("Textures/VideoFrameIntroMaterial1.unity3d").assetBundle.mainAsset;
-        materialIntro2.mainTexture = (Texture)(Texture2D)Admin.GetAssetBundle("Textures/VideoFrameIntroMaterial2.unity3d").assetBundle.mainAsset;
-        materialIntro3.mainTexture = (Texture)(Texture2D)Admin.GetAssetBundle("Textures/VideoFrameIntroMaterial3.unity3d").assetBundle.mainAsset;
-        materialIntro4.mainTexture = (Texture)(Texture2D)Admin.GetAssetBundle("Textures/VideoFrameIntroMaterial4.unity3d").assetBundle.mainAsset;
-        materialIntro5.mainTexture = (Texture)(Texture2D)Admin.GetAssetBundle("Textures/VideoFrameIntroMaterial5.unity3d").assetBundle.mainAsset;
+        materialIntro1.mainTexture = (Texture2D)Admin.GetAssetBundle("Textures/VideoFrameIntroMaterial1.unity3d").assetBundle.mainAsset;
+        materialIntro2.mainTexture = (Texture2D)Admin.GetAssetBundle("Textures/VideoFrameIntroMaterial2.unity3d").assetBundle.mainAsset;
+        materialIntro3.mainTexture = (Texture2D)Admin.GetAssetBundle("Textures/VideoFrameIntroMaterial3.unity3d").assetBundle.mainAsset;
+        materialIntro4.mainTexture = (Texture2D)Admin.GetAssetBundle("Textures/VideoFrameIntroMaterial4.unity3d").assetBundle.mainAsset;
+        materialIntro5.mainTexture = (Texture2D)Admin.GetAssetBundle("Textures/VideoFrameIntroMaterial5.unity3d").assetBundle.mainAsset;
 
         Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0f, 1f, 8, 1f, 0f);
 
-        SpriteText gotext = (SpriteText)GoIntroSubtitleText.GetComponent("SpriteText");
-        subtitleList.Add(new SubtitleText(Admin.GameTextCore.GetText("INTRO - MESSAGE 1"), 1f, 2f, GoIntroSubtitleText, gotext, new Vector3(0.1f, -270.4f, -1f)));
-        subtitleList.Add(new SubtitleText(Admin.GameTextCore.GetText("INTRO - MESSAGE 2"), 1f, 4.5f, GoIntroSubtitleText, gotext, new Vector3(0.1f, -270.4f, -1f)));
-        subtitleList.Add(new SubtitleText(Admin.GameTextCore.GetText("INTRO - MESSAGE 3"), 1f, 6f, GoIntroSubtitleText, gotext, new Vector3(0.1f, -270.4f, -1f)));
-        subtitleList.Add(new SubtitleText(Admin.GameTextCore.GetText("INTRO - MESSAGE 4"), 1f, 3.5f, GoIntroSubtitleText, gotext, new Vector3(0.1f, -270.4f, -1f)));
+        SpriteText spriteTextIntroSubtitle = (SpriteText)GoIntroSubtitleText.GetComponent("SpriteText");
+        subtitleList.Add(new SubtitleText(Admin.GameTextCore.GetText("INTRO - MESSAGE 1"), 1f, 2f, GoIntroSubtitleText, spriteTextIntroSubtitle, new Vector3(0.1f, -270.4f, -1f)));
+        subtitleList.Add(new SubtitleText(Admin.GameTextCore.GetText("INTRO - MESSAGE 2"), 1f, 4.5f, GoIntroSubtitleText, spriteTextIntroSubtitle, new Vector3(0.1f, -270.4f, -1f)));
+        subtitleList.Add(new SubtitleText(Admin.GameTextCore.GetText("INTRO - MESSAGE 3"), 1f, 6f, GoIntroSubtitleText, spriteTextIntroSubtitle, new Vector3(0.1f, -270.4f, -1f)));
+        subtitleList.Add(new SubtitleText(Admin.GameTextCore.GetText("INTRO - MESSAGE 4"), 1f, 3.5f, GoIntroSubtitleText, spriteTextIntroSubtitle, new Vector3(0.1f, -270.4f, -1f)));
 
         subtitleListIndex = 0;
         currentSubtitleText = (SubtitleText)subtitleList[subtitleListIndex];
