@@ -28,8 +28,8 @@ public class GameChat
 	private float FadeToBlack = 0.7f;
 	private Timer FadingToExit = null;
 
-	SpriteText goName;
-	SpriteText goText;
+	SpriteText nameText;
+	SpriteText messageText;
 
 	public GameChat()
 	{
@@ -106,8 +106,7 @@ public class GameChat
 		SetupChat();
 
 		//Get the prefab
-		GameObject UIPanelManager = GameObject.Find("UIPanelManager");
-		global::UIPanelManager panelManager = (global::UIPanelManager)UIPanelManager.GetComponent("UIPanelManager");
+		UIPanelManager panelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
 
 		PanelChat = (GameObject)UnityEngine.Object.Instantiate(Admin.PanelChat);
 		PanelChat.name = "PanelChat";
@@ -117,8 +116,8 @@ public class GameChat
 		ChatUI ui = (ChatUI)PanelChat.transform.FindChild("ChatUI").gameObject.GetComponent("ChatUI");
 		ui.gameChat = this;
 
-		goName = (SpriteText)PanelChat.transform.FindChild("NameLabel").gameObject.GetComponent("SpriteText");
-		goText = (SpriteText)PanelChat.transform.FindChild("TextMessage").gameObject.GetComponent("SpriteText");
+		nameText = (SpriteText)PanelChat.transform.FindChild("NameLabel").gameObject.GetComponent("SpriteText");
+		messageText = (SpriteText)PanelChat.transform.FindChild("TextMessage").gameObject.GetComponent("SpriteText");
 
 
 
@@ -136,14 +135,14 @@ public class GameChat
 		Globals.FadeTextAlphaOnAll(PanelChat, 0f, 1.0f, 1.0f, 0, new EZAnimation.Interpolator(EZAnimation.linear));
 
 		Globals.FadeButtonAlphaOnAll(PanelChat, 0f, 1.0f, 1.0f, 0, new EZAnimation.Interpolator(EZAnimation.linear));
-		int ObjectToFadeOut = 0;
+		int BlackFadeLayer = 0;
 
 		if (Application.loadedLevelName == "ScreenGame")
 		{
-			ObjectToFadeOut = 9;	//Game
+			BlackFadeLayer = 9;	//Game
 		}
 
-		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 1.0f, 0, FadeToBlack, ObjectToFadeOut, 1.0f, 0);
+		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 1.0f, 0, FadeToBlack, BlackFadeLayer, 1.0f, 0);
 
 		NextChatText();
 	}
@@ -173,8 +172,7 @@ public class GameChat
 
 			PanelChat = null;
 
-			GameObject UIPanelManager = GameObject.Find("UIPanelManager");
-			global::UIPanelManager panelManager = (global::UIPanelManager)UIPanelManager.GetComponent("UIPanelManager");
+			UIPanelManager panelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
 			panelManager.ScanChildren();
 		}
 	}
@@ -496,11 +494,11 @@ public class GameChat
 
 
 
-		goName.Text = string.Empty;
-		goName.Text = ChatText.Name;
+		nameText.Text = string.Empty;
+		nameText.Text = ChatText.Name;
 
-		goText.Text = string.Empty;
-		goText.Text = ChatText.Text;
+		messageText.Text = string.Empty;
+		messageText.Text = ChatText.Text;
 
 		return -1;
 	}
@@ -574,11 +572,11 @@ public class GameChat
 		}
 
 
-		goName.Text = string.Empty;
-		goName.Text = ChatText.Name;
+		nameText.Text = string.Empty;
+		nameText.Text = ChatText.Name;
 
-		goText.Text = string.Empty;
-		goText.Text = ChatText.Text;
+		messageText.Text = string.Empty;
+		messageText.Text = ChatText.Text;
 	}
 
 	private void CreateChatMenu()
