@@ -254,14 +254,14 @@ public class ScreenTitleUI : MonoBehaviour
 			SpriteText s = (SpriteText)PanelMessageBoxNameLabel.GetComponent("SpriteText");
 			s.Text = Admin.GameTextCore.GetText("Player New Message");
 
-			GameObject go2 = GameObject.Find("UIPanelManager");
-			UIPanelManager p = (UIPanelManager)go2.GetComponent("UIPanelManager");
+			GameObject panelManagerObject = GameObject.Find("UIPanelManager");
+			UIPanelManager p = (UIPanelManager)panelManagerObject.GetComponent("UIPanelManager");
 			p.BringIn("PanelName");
 
 			GameObject g = GameObject.Find("PanelName").transform.FindChild("NameTextField").gameObject;
 			UITextField t = (UITextField)g.gameObject.GetComponent("UITextField");
 
-			UIManager.instance.FocusObject = (IUIObject)t;
+			UIManager.instance.FocusObject = t;
 		}
 	}
 
@@ -318,7 +318,7 @@ public class ScreenTitleUI : MonoBehaviour
 
 			t.Text = chosenUserProfile.PlayerName;
 
-			UIManager.instance.FocusObject = (IUIObject)t;
+			UIManager.instance.FocusObject = t;
 
 			int cursorPosition = chosenUserProfile.PlayerName.Length;
 			t.SetInputText(chosenUserProfile.PlayerName, ref cursorPosition);
@@ -385,15 +385,15 @@ public class ScreenTitleUI : MonoBehaviour
 					}
 					else
 					{
-						int temp = ((UserProfile)UserProfileManager.Players[UserProfileManager.Players.Count - 1]).PlayerID + 1;
-						UserProfile newProfile = UserProfileManager.AddPlayer(temp, textField.Text);
+						int newPlayerID = ((UserProfile)UserProfileManager.Players[UserProfileManager.Players.Count - 1]).PlayerID + 1;
+						UserProfile newProfile = UserProfileManager.AddPlayer(newPlayerID, textField.Text);
 
 						Admin.Clear();
 
 						newProfile.Save(false);
 
-						GameObject o2 = (GameObject)Players[temp - 1];
-						UIRadioBtn radioButton = (UIRadioBtn)o2.GetComponent("UIRadioBtn");
+						GameObject playerObject = Players[newPlayerID - 1];
+						UIRadioBtn radioButton = (UIRadioBtn)playerObject.GetComponent("UIRadioBtn");
 						radioButton.Value = true;
 
 						ButtonChangePlayer();
@@ -443,7 +443,7 @@ public class ScreenTitleUI : MonoBehaviour
 		{
 			if (UserProfileManager.Players.Count > i)
 			{
-				GameObject o = (GameObject)Players[i];
+				GameObject o = Players[i];
 				UIRadioBtn radioButton = (UIRadioBtn)o.GetComponent("UIRadioBtn");
 				if (radioButton.Value)
 				{
@@ -512,9 +512,9 @@ public class ScreenTitleUI : MonoBehaviour
 		{
 			chosenUserProfile = null;
 
-			GameObject go2 = GameObject.Find("UIPanelManager");
-			UIPanelManager p2 = (UIPanelManager)go2.GetComponent("UIPanelManager");
-			p2.BringIn(MessageBoxYesNoReturnPanel);
+			GameObject panelManagerObject = GameObject.Find("UIPanelManager");
+			UIPanelManager panelManager = (UIPanelManager)panelManagerObject.GetComponent("UIPanelManager");
+			panelManager.BringIn(MessageBoxYesNoReturnPanel);
 		}
 	}
 
@@ -527,9 +527,9 @@ public class ScreenTitleUI : MonoBehaviour
 		{
 			chosenUserProfile = null;
 
-			GameObject go2 = GameObject.Find("UIPanelManager");
-			UIPanelManager p2 = (UIPanelManager)go2.GetComponent("UIPanelManager");
-			p2.BringIn(MessageBoxOKReturnPanel);
+			GameObject panelManagerObject = GameObject.Find("UIPanelManager");
+			UIPanelManager panelManager = (UIPanelManager)panelManagerObject.GetComponent("UIPanelManager");
+			panelManager.BringIn(MessageBoxOKReturnPanel);
 		}
 	}
 
