@@ -48,14 +48,14 @@ public class ScreenTitle : MonoBehaviour
         if (Admin.GameStartLoaded)
         {
                 // Add a new UIPanelCredits prefab
-                Transform tempTransform = GameObject.Find("UIPanelManager").transform;
+                Transform panelManagerTransform = GameObject.Find("UIPanelManager").transform;
                 GameObject gameObjectPanelDialog = (GameObject)Instantiate(Admin.PrefabPanelCredits);
-                gameObjectPanelDialog.transform.parent = tempTransform;
+                gameObjectPanelDialog.transform.parent = panelManagerTransform;
                 gameObjectPanelDialog.name = gameObjectPanelDialog.name.Replace("(Clone)", string.Empty);
                 
                 // Add a new UIPanelOptions prefab
                  gameObjectPanelDialog = (GameObject)Instantiate(Admin.PrefabPanelOptions);
-                gameObjectPanelDialog.transform.parent = tempTransform;
+                gameObjectPanelDialog.transform.parent = panelManagerTransform;
                 gameObjectPanelDialog.name = gameObjectPanelDialog.name.Replace("(Clone)", string.Empty);
                 
                 // Create the mouse cursor
@@ -328,8 +328,7 @@ public class ScreenTitle : MonoBehaviour
         string inputString = Input.inputString;
         for (int i = 0; i < inputString.Length; i++)
         {
-            char input = inputString[i];
-            cheatString += input;
+            cheatString += inputString[i];
         }
 
         if (Input.touchCount < 2)
