@@ -482,19 +482,19 @@ public class GameDialog {
   			int CalcLineX = 0;
   			
   			// Anchor pos what aligned to midleft/topleft etc.
-  			bool AnchorPosAlignedToLeft = false;
-  			bool AnchorPosAlignedToTop = false;
+  			bool AnchorPosAlignedToMiddle = false;
+  			bool AnchorPosAlignedToLower = false;
   			
   			// Middle anchors require height calculated first.
   			if ((AGameDialogText.Anchor == SpriteText.Anchor_Pos.Middle_Center) || (AGameDialogText.Anchor == SpriteText.Anchor_Pos.Middle_Left) || (AGameDialogText.Anchor == SpriteText.Anchor_Pos.Middle_Right))
   			{
-  				AnchorPosAlignedToLeft = true;
+  				AnchorPosAlignedToMiddle = true;
   			}
   			
   			// Lower anchors require height calculated first.
   			if ((AGameDialogText.Anchor == SpriteText.Anchor_Pos.Lower_Center) || (AGameDialogText.Anchor == SpriteText.Anchor_Pos.Lower_Left) || (AGameDialogText.Anchor == SpriteText.Anchor_Pos.Lower_Right))
   			{
-  				AnchorPosAlignedToTop = true;
+  				AnchorPosAlignedToLower = true;
   			}
 
   			foreach (string AString in FontPrefabTextLines)
@@ -526,11 +526,11 @@ public class GameDialog {
 				
 				// Y offset depending on full text size.
 				float FontYOffset = 0;
-				if (AnchorPosAlignedToTop)
+				if (AnchorPosAlignedToLower)
 				{
 					FontYOffset = FontPrefabTextLines.GetUpperBound(0) * TextComponent.lineSpaceSize;
 				}
-				if (AnchorPosAlignedToLeft)
+				if (AnchorPosAlignedToMiddle)
 				{
 					// Top to Center
 					FontYOffset = (FontPrefabTextLines.GetUpperBound(0)+1) * TextComponent.lineSpaceSize / 2; // Both lower and upper;
