@@ -659,9 +659,9 @@ public class ScreenMinigame6 : MonoBehaviour
 			{
 				exitFound = true;
 				
-				bool[] openPaths1 = currentPiece.GetOpenPaths();
+				bool[] openPaths = currentPiece.GetOpenPaths();
 				
-				if(openPaths1[1] == true)
+				if(openPaths[1] == true)
 				{
 					exit2Found = true;
 					if(ExitPiece != null)
@@ -678,9 +678,9 @@ public class ScreenMinigame6 : MonoBehaviour
 
 			if(nextPiece != null && nextPiece.PieceID == 3)
 			{
-				bool[] openPaths1 = currentPiece.GetOpenPaths();
+				bool[] openPaths = currentPiece.GetOpenPaths();
 				
-				if(openPaths1[0] == true)
+				if(openPaths[0] == true)
 				{
 					nextPiece.PieceOn = true;
 					isSoldierFound = true;
@@ -689,9 +689,9 @@ public class ScreenMinigame6 : MonoBehaviour
 			}
 			else if(nextPiece != null && nextPiece.PieceID == 2)
 			{
-				bool[] openPaths1 = currentPiece.GetOpenPaths();
+				bool[] openPaths = currentPiece.GetOpenPaths();
 				
-				if(openPaths1[0] == true)
+				if(openPaths[0] == true)
 				{
 					nextPiece.PieceOn = true;
 					exitFound = true;
@@ -708,9 +708,9 @@ public class ScreenMinigame6 : MonoBehaviour
 			
 			if(nextPiece != null && nextPiece.PieceID == 3)
 			{
-				bool[] openPaths1 = currentPiece.GetOpenPaths();
+				bool[] openPaths = currentPiece.GetOpenPaths();
 				
-				if(openPaths1[2] == true)
+				if(openPaths[2] == true)
 				{
 					nextPiece.PieceOn = true;
 					isSoldierFound = true;
@@ -719,9 +719,9 @@ public class ScreenMinigame6 : MonoBehaviour
 			}
 			else if(nextPiece != null && nextPiece.PieceID == 2)
 			{
-				bool[] openPaths1 = currentPiece.GetOpenPaths();
+				bool[] openPaths = currentPiece.GetOpenPaths();
 				
-				if(openPaths1[2] == true)
+				if(openPaths[2] == true)
 				{
 					nextPiece.PieceOn = true;
 					exitFound = true;
@@ -738,9 +738,9 @@ public class ScreenMinigame6 : MonoBehaviour
 			
 			if(nextPiece != null && nextPiece.PieceID == 3)
 			{
-				bool[] openPaths1 = currentPiece.GetOpenPaths();
+				bool[] openPaths = currentPiece.GetOpenPaths();
 				
-				if(openPaths1[3] == true)
+				if(openPaths[3] == true)
 				{
 					nextPiece.PieceOn = true;
 					isSoldierFound = true;
@@ -749,9 +749,9 @@ public class ScreenMinigame6 : MonoBehaviour
 			}
 			else if(nextPiece != null && nextPiece.PieceID == 2)
 			{
-				bool[] openPaths1 = currentPiece.GetOpenPaths();
+				bool[] openPaths = currentPiece.GetOpenPaths();
 				
-				if(openPaths1[3] == true)
+				if(openPaths[3] == true)
 				{
 					nextPiece.PieceOn = true;
 					exitFound = true;
@@ -768,9 +768,9 @@ public class ScreenMinigame6 : MonoBehaviour
 			
 			if(nextPiece != null && nextPiece.PieceID == 3)
 			{
-				bool[] openPaths1 = currentPiece.GetOpenPaths();
+				bool[] openPaths = currentPiece.GetOpenPaths();
 				
-				if(openPaths1[1] == true)
+				if(openPaths[1] == true)
 				{
 					nextPiece.PieceOn = true;
 					isSoldierFound = true;
@@ -779,9 +779,9 @@ public class ScreenMinigame6 : MonoBehaviour
 			}
 			else if(nextPiece != null && nextPiece.PieceID == 2)
 			{
-				bool[] openPaths1 = currentPiece.GetOpenPaths();
+				bool[] openPaths = currentPiece.GetOpenPaths();
 				
-				if(openPaths1[1] == true)
+				if(openPaths[1] == true)
 				{
 					nextPiece.PieceOn = true;
 					exitFound = true;
