@@ -830,11 +830,11 @@ public class ScreenMinigame6 : MonoBehaviour
 		
 		currentButton.controlIsEnabled = false;
 		
-		GameObject skipTransform = GameObject.Find("ButtonSkip");
+		GameObject skipObject = GameObject.Find("ButtonSkip");
 		
-		if(skipTransform != null)
+		if(skipObject != null)
 		{
-			currentButton = (UIButton) skipTransform.GetComponent("UIButton");
+			currentButton = (UIButton) skipObject.GetComponent("UIButton");
 			
 			currentButton.controlIsEnabled = false;
 		}
