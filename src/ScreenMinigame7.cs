@@ -462,8 +462,8 @@ public class ScreenMinigame7 : MonoBehaviour
 				
 				// Setup victory cutscene
 				
-				GameObject PanelVictoryVictory = GameObject.Find("PanelVictory");
-				Globals.SetGameObjectAndChildrenLayer(PanelVictoryVictory.transform, 8);
+				GameObject PanelVictory = GameObject.Find("PanelVictory");
+				Globals.SetGameObjectAndChildrenLayer(PanelVictory.transform, 8);
 				
 				UIPanelManager panelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
 				panelManager.BringIn("PanelVictory");
