@@ -342,7 +342,7 @@ public class ScreenMinigame7 : MonoBehaviour
 				
 				// Check if we are finished
 				
-				bool anyGlassFinished = true;
+				bool allSmallGlassesUsed = true;
 				bool shownFinished = true;
 				
 				// Check if finished
@@ -366,7 +366,7 @@ public class ScreenMinigame7 : MonoBehaviour
 				{
 					if (listSmallGlasses.Count == 0)
 					{
-						anyGlassFinished = false;
+						allSmallGlassesUsed = false;
 					}
 					else
 					{
@@ -374,12 +374,12 @@ public class ScreenMinigame7 : MonoBehaviour
 						{
 							if (theSmallGlass.HasBeenUsed == false)
 							{
-								anyGlassFinished = false;
+								allSmallGlassesUsed = false;
 							}
 						}
 					}
 					
-					if (anyGlassFinished == true)
+					if (allSmallGlassesUsed == true)
 					{
 						if (shownResetMessageBox == false)
 						{
