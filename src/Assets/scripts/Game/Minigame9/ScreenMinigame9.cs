@@ -256,9 +256,8 @@ public class ScreenMinigame9 : MonoBehaviour
 						moveStartPoint = mouseOverObject;
 						
 						Minigame9Piece sp = GetPiece( moveStartPoint.CurrentPieceID );
-						Vector3 spitch    = new Vector3( sp.gameObject.transform.position.x, sp.gameObject.transform.position.y, 0 );
 						
-						Vector3 startPos = spitch;
+						Vector3 startPos = new Vector3( sp.gameObject.transform.position.x, sp.gameObject.transform.position.y, 0 );
 						Vector3 endPos   = new Vector3( moveEndPoint.X, moveEndPoint.Y + 0.78f, 3 );
 
 						sp.gameObjectMO.active = false;
