@@ -283,8 +283,8 @@ public class ScreenMinigame9 : MonoBehaviour
 					if( pi.gameObjectMO != null ) {
 						pi.gameObjectMO.active = true;
 					}
-					PackedSprite pipi = (PackedSprite)pi.gameObjectMO.GetComponent( "PackedSprite" );
-					pipi.SetColor( new Color( 1,1,1,1 ) );
+					PackedSprite packedSprite = (PackedSprite)pi.gameObjectMO.GetComponent( "PackedSprite" );
+					packedSprite.SetColor( new Color( 1,1,1,1 ) );
 				}
 			}
 		} else {
