@@ -92,7 +92,7 @@ public class ScreenMinigame6 : MonoBehaviour
 
 			Globals.CreateMouseCursor(8);
 
-			Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, (float) 0, (float) 1, 8, (float) 1, (float) 0);
+			Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0f, 1f, 8, 1f, 0f);
 
 			Admin.SoundCore.StopEverything();
 			
@@ -286,7 +286,7 @@ public class ScreenMinigame6 : MonoBehaviour
 					GameObjectMO.active = true;
 					PackedSprite currentSprite = (PackedSprite) GameObjectMO.GetComponent("PackedSprite");
 
-					currentSprite.SetColor(new Color(((float) 255) / 255, ((float) 255) / 255, ((float) 255) / 255, ((float) 255) / 255));
+					currentSprite.SetColor(new Color(255f / 255, 255f / 255, 255f / 255, 255f / 255));
 				}
 			}
 		}
@@ -340,7 +340,7 @@ public class ScreenMinigame6 : MonoBehaviour
 				FadeToExit = new Timer(1);
 				FadeToExit.Start();
 				
-				Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, (float) 0, (float) 1, 8, (float) 1, (float) 0);
+				Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0f, 1f, 8, 1f, 0f);
 				
 				Admin.SoundCore.StopMusic(true, 0.75f);
 				Admin.SoundCore.StopEnvironment(true, 0.75f);
@@ -358,7 +358,7 @@ public class ScreenMinigame6 : MonoBehaviour
 				
 				currentSetScreen.Dismiss(UIPanelManager.MENU_DIRECTION.Auto);
 				
-				Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, (float) 0, 0, (float) 1, (float) 0);
+				Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0f, 0, 1f, 0f);
 				
 				victoryTimer = null;
 			}
@@ -849,7 +849,7 @@ public class ScreenMinigame6 : MonoBehaviour
 		
 		currentSetScreen.BringIn("PanelVictory");
 		
-		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, (float) 0, 0.6f, 0, (float) 1, (float) 0);
+		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, 0, 1f, 0f);
 		
 		victoryTimer = new Timer(3);
 		victoryTimer.Start();
@@ -951,7 +951,7 @@ public class ScreenMinigame6 : MonoBehaviour
 		currentButton.controlIsEnabled = false;
 		
 		currentSetScreen.BringIn("PanelGameMenu");
-		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, (float) 0, 0.6f, 0, (float) 1, (float) 0);
+		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, 0, 1f, 0f);
 		
 		Admin.IsShowingMenu = true;
 		

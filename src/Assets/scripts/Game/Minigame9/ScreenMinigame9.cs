@@ -187,7 +187,6 @@ public class ScreenMinigame9 : MonoBehaviour
 	}
 	
 	
-	// ok
 	void CompleteMinigame()
 	{		
 		if( movingObject != null ) {
@@ -210,7 +209,6 @@ public class ScreenMinigame9 : MonoBehaviour
 	}
 	
 	
-	// ok
 	void LogicMinigame()
 	{
 		// pause?
@@ -299,7 +297,6 @@ public class ScreenMinigame9 : MonoBehaviour
 	}
 	
 	
-	// ok
 	void LogicFinished()
 	{
 		// fade to next minigame screen
@@ -388,7 +385,6 @@ public class ScreenMinigame9 : MonoBehaviour
 	}
 	
 	
-	// ok
 	void CreateLevel()
 	{
 		// grab pieces
@@ -593,7 +589,6 @@ public class ScreenMinigame9 : MonoBehaviour
 	}
 	
 	
-	// ok
 	Minigame9Point GetFreeNeighborPoint( Minigame9Point CheckPoint )
 	{
 		if( CheckPoint == null ) {
@@ -612,7 +607,6 @@ public class ScreenMinigame9 : MonoBehaviour
 	}
 	
 	
-	// ok
 	Minigame9Piece GetPiece( int theID )
 	{
 		foreach( Minigame9Piece p in listPieces ) {
@@ -624,7 +618,6 @@ public class ScreenMinigame9 : MonoBehaviour
 	}
 	
 	
-	// ok
 	Minigame9Point GetPoint( int theID )
 	{
 		foreach( Minigame9Point p in listPoints ) {
@@ -636,7 +629,6 @@ public class ScreenMinigame9 : MonoBehaviour
 	}
 	
 	
-	// ok
 	void ButtonSkip()
 	{
 		UIPanelManager pMgr = (UIPanelManager)GameObject.Find( "UIPanelManager" ).GetComponent( "UIPanelManager" );
@@ -651,7 +643,6 @@ public class ScreenMinigame9 : MonoBehaviour
 	}
 	
 	
-	// ok
 	void ButtonMenu()
 	{
 		// if game is finished or panel is up
