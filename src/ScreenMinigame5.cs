@@ -162,7 +162,7 @@ public class ScreenMinigame5 : MonoBehaviour
             if (Admin.CurrentGameDialog != null && Admin.CurrentGameDialog.HasPressedOK &&
                 SkipPuzzleTimer == null)
             {
-                SkipPuzzleTimer = new Timer(60);
+                SkipPuzzleTimer = new Timer(Globals.SKIP_PUZZLE_WAIT);
                 SkipPuzzleTimer.Start();
             }
  
@@ -295,7 +295,7 @@ public class ScreenMinigame5 : MonoBehaviour
 
             if (goodRotation)
             {
-                finishedTimer = new Timer(6.0f);
+                finishedTimer = new Timer(Globals.MINIGAME_FINISHED_LENGTH);
                 finishedTimer.Start();
 
                 UIButton button = (UIButton)GameObject.Find("ButtonMenu").GetComponent("UIButton");

@@ -158,7 +158,7 @@ public class ScreenMinigame6 : MonoBehaviour
 
 			if(Admin.CurrentGameDialog != null && Admin.CurrentGameDialog.HasPressedOK == true && SkipPuzzleTimer == null)
 			{
-				SkipPuzzleTimer = new Timer(60);
+				SkipPuzzleTimer = new Timer(Globals.SKIP_PUZZLE_WAIT);
 				SkipPuzzleTimer.Start();
 			}
 
@@ -822,7 +822,7 @@ public class ScreenMinigame6 : MonoBehaviour
 
 	private void CreateFinishedParticle()
 	{
-		finishedTimer = new Timer(6);
+		finishedTimer = new Timer(Globals.MINIGAME_FINISHED_LENGTH);
 		
 		finishedTimer.Start();
 		

@@ -150,7 +150,7 @@ public class ScreenMinigame7 : MonoBehaviour
 			{
 				if (SkipPuzzleTimer == null)
 				{
-					SkipPuzzleTimer = new Timer(60f);
+					SkipPuzzleTimer = new Timer(Globals.SKIP_PUZZLE_WAIT);
 					SkipPuzzleTimer.Start();
 				}
 			}
@@ -442,7 +442,7 @@ public class ScreenMinigame7 : MonoBehaviour
 			{
 				// Start scene finish countdown
 				
-				finishedTimer = new Timer(6f);
+				finishedTimer = new Timer(Globals.MINIGAME_FINISHED_LENGTH);
 				finishedTimer.Start();
 				
 				UIButton buttonMenu = (UIButton)GameObject.Find("ButtonMenu").GetComponent("UIButton");

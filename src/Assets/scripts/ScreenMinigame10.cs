@@ -151,7 +151,7 @@ public class ScreenMinigame10 : MonoBehaviour
 			
 			if (Admin.CurrentGameDialog != null && (Admin.CurrentGameDialog.HasPressedOK == true) && (SkipPuzzleTimer == null))
 			{
-				SkipPuzzleTimer = new Timer(60f);
+				SkipPuzzleTimer = new Timer(Globals.SKIP_PUZZLE_WAIT);
 				SkipPuzzleTimer.Start();
 			}
 			return;

@@ -236,7 +236,7 @@ using UnityEngine;
 				
 				if( Admin.CurrentGameDialog != null && Admin.CurrentGameDialog.HasPressedOK == true && SkipPuzzleTimer == null ) 
 				{
-					SkipPuzzleTimer = new Timer( 60.0f );
+					SkipPuzzleTimer = new Timer( Globals.SKIP_PUZZLE_WAIT );
 					SkipPuzzleTimer.Start();
 				}	
 			}

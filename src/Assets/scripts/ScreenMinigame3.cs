@@ -148,7 +148,7 @@ public class ScreenMinigame3 : MonoBehaviour
             Admin.CurrentGameDialog.Update();
             if (Admin.CurrentGameDialog != null && Admin.CurrentGameDialog.HasPressedOK && SkipPuzzleTimer == null)
             {
-                SkipPuzzleTimer = new Timer(60f);
+                SkipPuzzleTimer = new Timer(Globals.SKIP_PUZZLE_WAIT);
                 SkipPuzzleTimer.Start();
             }
             return;
@@ -389,7 +389,7 @@ public class ScreenMinigame3 : MonoBehaviour
         
         if (usedRiddles.Count >= NUM_QUESTIONS)
         {
-            finishedTimer = new Timer(6f);
+            finishedTimer = new Timer(Globals.MINIGAME_FINISHED_LENGTH);
             finishedTimer.Start();
             UIButton uiButton = (UIButton)GameObject.Find("ButtonMenu").GetComponent("UIButton");
             uiButton.controlIsEnabled = false;

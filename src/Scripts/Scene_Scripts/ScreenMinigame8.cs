@@ -131,7 +131,7 @@ public class ScreenMinigame8 : MonoBehaviour {
 
             // Have player wait 60 seconds before skipping the puzzle
             if (Admin.CurrentGameDialog != null && Admin.CurrentGameDialog.HasPressedOK && SkipPuzzleTimer == null) {
-                SkipPuzzleTimer = new Timer(60);
+                SkipPuzzleTimer = new Timer(Globals.SKIP_PUZZLE_WAIT);
                 SkipPuzzleTimer.Start();
             }
 

@@ -138,7 +138,7 @@ public class ScreenMinigame9 : MonoBehaviour
 		if( Admin.CurrentGameDialog != null ) {
 			Admin.CurrentGameDialog.Update();
 			if( Admin.CurrentGameDialog != null && Admin.CurrentGameDialog.HasPressedOK && SkipPuzzleTimer == null ) {
-				SkipPuzzleTimer = new Timer( 60.0f );
+				SkipPuzzleTimer = new Timer( Globals.SKIP_PUZZLE_WAIT );
 				SkipPuzzleTimer.Start();
 			}
 			return;
@@ -332,7 +332,7 @@ public class ScreenMinigame9 : MonoBehaviour
 			}
 			
 			if( isCheckOk ) {
-				finishedTimer = new Timer( 6.0f );
+				finishedTimer = new Timer( Globals.MINIGAME_FINISHED_LENGTH );
 				finishedTimer.Start();
 				
 				UIButton button = (UIButton)GameObject.Find( "ButtonMenu" ).GetComponent( "UIButton" );
